@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Dalrero.RollingPharaoh
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class LevelSkipper : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Albevo.Serialization;
+using System;
+
+namespace Dalrero.RollingPharaoh
+{
+    /// <summary>
+    /// 存储所有QA对应的关卡配置
+    /// </summary>
+    [CreateAssetMenu(menuName = "My Resources/QAInfo")]
+    public class QAInfo : ScriptableObject
+    {
+        const string ResourcesInstancePath = "Data/QAInfo";
+        static QAInfo instance = null;
+        public static QAInfo Instance
+        {
+            get
+            {
+                return instance ?? (instance = Resources.Load<QAInfo>(ResourcesInstancePath));
+            }
+        }
+
+
+        [SerializeField]
+        OneQA[] qaList;
+
+        /// <summary>
+        /// Returns null when no entry has the id.
+        /// </summary>
+        public static OneQA Find(string id)
+        {
+            Predicate<OneQA> predict = (OneQA qa) => qa.id == id;
+            OneQA result = Array.Find<OneQA>(Instance.qaList, predict);
+            return result;
+        }
+    }
+}

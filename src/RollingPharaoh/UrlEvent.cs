@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Dalrero.RollingPharaoh {
+	/// <summary>
+	/// Opens the store review page for the game.
+	/// </summary>
+	public class UrlEvent : MonoBehaviour {
+		public void OpenURL() {
+			Application.OpenURL("https://www.taptap.com/app/48466/review");
+		}
+	}
+}
