@@ -1,0 +1,50 @@
+// Stand-in for Unity's physics (engine not available here): settings and forces are recorded, nothing is simulated.
+namespace UnityEngine
+{
+    public enum ForceMode
+    {
+        VelocityChange = 2
+    }
+
+    public static class Physics
+    {
+        private static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
+
+        static Physics()
+        {
+            EngineHost.Resetting += () => gravity = DefaultGravity;
+        }
+
+        public static Vector3 gravity { get; set; } = DefaultGravity;
+    }
+
+    public class Collider : Component
+    {
+    }
+
+    public sealed class Rigidbody : Component
+    {
+        [SerializeField] private bool m_IsKinematic;
+        [SerializeField] private bool m_UseGravity = true;
+
+        public bool isKinematic
+        {
+            get { return m_IsKinematic; }
+            set { m_IsKinematic = value; }
+        }
+
+        public bool useGravity
+        {
+            get { return m_UseGravity; }
+            set { m_UseGravity = value; }
+        }
+
+        // The sum of the velocity changes asked for.
+        public Vector3 velocity { get; set; }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            velocity = velocity + force;
+        }
+    }
+}
