@@ -57,7 +57,7 @@ namespace Dalrero.RollingPharaoh
 			else if (hasUseCard) {
 				Unlock ();
 				// Restores the countdown after a reload.
-				TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, CardLastTime);
+				TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, CardLastTime, () => { Lock (); });
 			}
 			else {				
 				Lock ();

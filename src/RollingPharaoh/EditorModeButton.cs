@@ -9,7 +9,7 @@ namespace Dalrero.RollingPharaoh
     public class EditorModeButton : MonoBehaviour
     {
         [SerializeField]
-        private EditorMode mode;
+        private LayoutEditor.ModeType mode;
 
         private void Awake()
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Albevo.Serialization;
 using System;
 
 namespace  Dalrero.RollingPharaoh

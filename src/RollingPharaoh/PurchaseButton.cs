@@ -2,7 +2,7 @@ using Dalrero.Generic.Payment;
 
 using UnityEngine;
 using UnityEngine.UI;
-using LostEvents;
+using static Dalrero.RollingPharaoh.LostEvents;
 using Dalrero.Generic;
 
 namespace Dalrero.RollingPharaoh

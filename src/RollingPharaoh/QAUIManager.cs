@@ -1,6 +1,5 @@
 using Dalrero.RollingPharaoh.LayoutEditor;
 using Albevo;
-using Albevo.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -40,7 +40,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         /// </summary>
         private static readonly Dictionary<ModeType, ModeAction> modesDic = new Dictionary<ModeType, ModeAction>
         {
-            { ModeType.Type, new DeviceTypeMode() },
+            { ModeType.SetType, new DeviceTypeMode() },
             { ModeType.Status, new StatusMode() },
             { ModeType.Select, new SelectMode() },
             { ModeType.Targets, new TargetsMode() },
@@ -76,7 +76,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             curCoor = EditorInput.raycastCoordinate;
             isDown = false;
             // Editing starts in the device type mode.
-            CurModeAction = modesDic[ModeType.Type];
+            CurModeAction = modesDic[ModeType.SetType];
         }
 
         bool isDown;

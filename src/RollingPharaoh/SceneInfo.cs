@@ -1,0 +1,48 @@
+using System;
+
+namespace Dalrero.RollingPharaoh
+{
+    /// <summary>
+    /// One level layout, stored with BinaryFormatter in the level files: keep the field names.
+    /// </summary>
+    [Serializable]
+    public class SceneInfo
+    {
+        public Coordinate landCoor;
+        public Coordinate victoryCoor;
+        public DeviceInfo[] info;
+
+        /// <summary>
+        /// Moves every coordinate, targets included, so that the smallest x and the smallest y of
+        /// the start, the goal and the devices become 0.
+        /// </summary>
+        public void RemoveOffset()
+        {
+            Coordinate min = landCoor;
+            min = Min(min, victoryCoor);
+            foreach (DeviceInfo device in info)
+            {
+                min = Min(min, device.coor);
+            }
+
+            landCoor -= min;
+            victoryCoor -= min;
+            foreach (DeviceInfo device in info)
+            {
+                device.coor -= min;
+                if (device.targets != null)
+                {
+                    for (int i = 0; i < device.targets.Length; i++)
+                    {
+                        device.targets[i] -= min;
+                    }
+                }
+            }
+        }
+
+        private static Coordinate Min(Coordinate a, Coordinate b)
+        {
+            return new Coordinate(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+namespace Dalrero.RollingPharaoh
+{
+    /// <summary>
+    /// Counts how often the game was launched and how often the select (main) scene was entered,
+    /// in PlayerPrefs. Put one in the first scene (a launch) and one in the select scene with
+    /// isMainScene set.
+    /// </summary>
+    public class UserGameStatus : MonoBehaviour
+    {
+        const string EnterGameKeyName = "UserGameStatus_EnterGameCount";
+        const string EnterMainSceneKeyName = "UserGameStatus_EnterMainSceneCount";
+
+        [SerializeField]
+        private bool isMainScene;
+
+        public static int EnterGameCount
+        {
+            get
+            {
+                return GetCount(EnterGameKeyName);
+            }
+        }
+
+        public static int EnterMainSceneCount
+        {
+            get
+            {
+                return GetCount(EnterMainSceneKeyName);
+            }
+        }
+
+        void Awake()
+        {
+            string keyName = isMainScene ? EnterMainSceneKeyName : EnterGameKeyName;
+            PlayerPrefs.SetInt(keyName, GetCount(keyName) + 1);
+            PlayerPrefs.Save();
+        }
+
+        static int GetCount(string keyName)
+        {
+            return PlayerPrefs.HasKey(keyName) ? PlayerPrefs.GetInt(keyName) : 0;
+        }
+    }
+}
