@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Dalrero.RollingPharaoh.LayoutEditor;
 
@@ -40,7 +41,8 @@ namespace Dalrero.RollingPharaoh
 
         /// <summary>
         /// Taps the button's cell in the current mode, then shows the result on the buttons:
-        /// the placed type, a lift's flipped status, the selection and its targets.
+        /// the placed type, a lift's flipped status, the selection and the selected item's
+        /// targets.
         /// </summary>
         public static void DoForDeviceButton(DeviceButton button)
         {
@@ -71,16 +73,11 @@ namespace Dalrero.RollingPharaoh
                     selectedButton = button;
                     button.OnSelected();
                     break;
-                case ModeType.Targets:
-                    if (selectedButton != null)
-                    {
-                        selectedButton.AddOrRemove(coor);
-                    }
-                    break;
             }
 
             if (selectedButton != null && (CurMode == ModeType.Select || CurMode == ModeType.Targets))
             {
+                CopyTargets(selectedButton);
                 selectedButton.ShowTargetCoors();
             }
         }
@@ -110,6 +107,23 @@ namespace Dalrero.RollingPharaoh
                 }
             }
             TargetTagsManager.Instance.HideTags();
+        }
+
+        /// <summary>
+        /// Gives the button the targets of the active item, which the item's rules (lifts only,
+        /// how many) have already settled.
+        /// </summary>
+        static void CopyTargets(DeviceButton button)
+        {
+            var item = TargetTagsManager.Instance.ActiveItem;
+            var targets = item != null && item.TargetsInfo != null
+                ? item.TargetsInfo.Select(info => info.CurCoor).ToList()
+                : new List<Coordinate>();
+            var oldTargets = button.ToDeviceInfo().targets ?? new Coordinate[0];
+            foreach (var coor in oldTargets.Except(targets).Concat(targets.Except(oldTargets)).ToList())
+            {
+                button.AddOrRemove(coor);
+            }
         }
     }
 }

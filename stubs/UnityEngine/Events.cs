@@ -32,9 +32,10 @@ namespace UnityEngine.Events
 
         internal Delegate[] Calls()
         {
+            // As in Unity, a call whose target is a destroyed Object is skipped.
             var all = new List<Delegate>(persistent);
             all.AddRange(runtime);
-            return all.ToArray();
+            return all.FindAll(c => !(c.Target is Object target) || target != null).ToArray();
         }
 
         internal UnityEventBase CopyForInstantiate(IDictionary<object, object> map)

@@ -1,0 +1,10 @@
+// Builder of the Editor scene.
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildEditor()
+        {
+        }
+    }
+}
