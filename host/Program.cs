@@ -40,7 +40,7 @@ namespace Host
         public static void Start(string scene)
         {
             SceneManager.LoadScene(scene);
-            EngineHost.Wait(0.5f);
+            EngineHost.Wait(2f);
         }
 
         /// <summary>One typed command: click, swipe, key, touch, type, wait, show.</summary>
@@ -55,7 +55,7 @@ namespace Host
                     {
                         Console.WriteLine("(no active object of that name; taken as a GUI label)");
                     }
-                    EngineHost.Wait(0.1f);
+                    EngineHost.Wait(0.5f);
                     break;
                 case "swipe":
                     Swipe(arg);

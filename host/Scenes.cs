@@ -33,11 +33,7 @@ namespace Host
             GameObject dieMenu = Build.Obj("DieMenu", canvas, false);
             Build.Label("DieTitle", dieMenu.transform, "You died");
             Build.Button("Resurrect", dieMenu.transform, ui.Resurrect);
-            Button adButton = Build.Button("ResurrectByAd", dieMenu.transform);
-            var onAdShown = new UnityEngine.Events.UnityEvent();
-            onAdShown.AddListener(ui.Resurrect_NotUseCard);
-            Build.Add<AdButton>(dieMenu, "showAdButton", adButton, "buttonTag", "Resurrect",
-                "timeShowText", Build.Label("ResurrectAdTime", dieMenu.transform), "onAdShown", onAdShown);
+            AddAdButton("ResurrectByAd", dieMenu.transform, "Resurrect", 5, ui.Resurrect_NotUseCard);
             Build.Button("Refuse", dieMenu.transform, ui.RefuseResurgence);
             Build.Add<SceneMap>(Build.Obj("SceneMap"), "dieMenu", dieMenu);
 
@@ -85,6 +81,7 @@ namespace Host
             Build.Button("Replay", buttons.transform, ui.ReloadCurScene);
             Build.Button("Back", buttons.transform, ui.LoadSelectScene);
             Build.Add<VictoryMenu>(Build.Obj("VictoryMenu", canvas), "menuObj", victoryPanel, "starObjs", stars, "buttonsRoot", buttons);
+            AddCardReward(canvas);
 
             Build.Add<MessageManager>(Build.Obj("MessageManager", canvas), "messageText", Build.Label("Message", canvas, "", false));
             Build.Add<ClassicalGame>(Build.Obj("ClassicalGame"));

@@ -25,7 +25,10 @@ namespace Tests
         public void Dispose()
         {
             EngineHost.Reset();
-            Directory.Delete(DataPath, true);
+            if (Directory.Exists(DataPath))
+            {
+                Directory.Delete(DataPath, true);
+            }
         }
 
         /// <summary>Loads a scene as the host does.</summary>

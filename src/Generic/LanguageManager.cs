@@ -11,7 +11,7 @@ namespace Dalrero.Generic
         static SystemLanguage curLanguage = SystemLanguage.Unknown;
         public static SystemLanguage CurLanguage
         {
-            get { return SystemLanguage.Chinese; }
+            get { return curLanguage == SystemLanguage.Unknown ? SystemLanguage.Chinese : curLanguage; }
         }
         public static bool IsChinese { get { return CurLanguage == SystemLanguage.Chinese; } }
 

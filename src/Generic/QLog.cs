@@ -21,6 +21,11 @@ namespace Dalrero.Generic
         private void Awake()
         {
             DontDestroyOnLoad(gameObject);
+            // AppendFile writes only to an existing file, so the log file is made first.
+            if (!Albevo.DataSaver.ExistsFile(LogSavePath))
+            {
+                Albevo.DataSaver.CreateFile(LogSavePath);
+            }
             Application.logMessageReceivedThreaded += CaptureLogThread;
         }
         private void Update()

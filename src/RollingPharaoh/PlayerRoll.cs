@@ -360,7 +360,7 @@ namespace Dalrero.RollingPharaoh
         }
 
         /// <summary>
-        /// A covered cell with no device kills the player.
+        /// A covered cell with no device kills the player, reported once however many there are.
         /// </summary>
         private void Trigger(Coordinate coor)
         {
@@ -369,7 +369,7 @@ namespace Dalrero.RollingPharaoh
             {
                 device.OnPlayerEnter(status);
             }
-            else
+            else if (!PlayerController.Instance.IsDead)
             {
                 GameController.PlayerDie();
             }

@@ -89,15 +89,18 @@ namespace Servers
                     }
 
                     Console.WriteLine(requestLine[0] + " /" + path + " " + string.Join("&", fields.Select(f => f.Key + "=" + f.Value)));
-                    int code = 200;
-                    string json = Answer(requestLine[0], path, fields, remote);
-                    if (json == null)
+                    string json;
+                    try
                     {
-                        code = 404;
-                        json = Envelope(2, null);
+                        json = Answer(requestLine[0], path, fields, remote) ?? Envelope(2, null);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("system error: " + e.Message);
+                        json = Envelope(1, null);
                     }
                     byte[] bytes = Encoding.UTF8.GetBytes(json);
-                    string reply = "HTTP/1.1 " + code + (code == 200 ? " OK" : " Not Found") + "\r\n"
+                    string reply = "HTTP/1.1 200 OK\r\n"
                         + "Content-Type: application/json; charset=utf-8\r\n"
                         + "Content-Length: " + bytes.Length + "\r\n"
                         + "Connection: close\r\n\r\n";
@@ -144,7 +147,9 @@ namespace Servers
         }
 
         /// <summary>
-        /// The envelope for a route, or null for an unknown route. Status 3 means missing fields.
+        /// The envelope for a route, or null for an unknown route (status 2, an illegal request).
+        /// Status 3 means missing fields; a request that fails here (a total that is not a number)
+        /// is answered with status 1, a system error.
         /// </summary>
         static string Answer(string method, string path, Dictionary<string, string> fields, string remote)
         {

@@ -301,6 +301,10 @@ namespace UnityEngine.UI
         [SerializeField]
         private int m_Value;
 
+        // Shows the chosen option's text, as Unity's dropdown does.
+        [SerializeField]
+        private Text m_CaptionText;
+
         public List<OptionData> options
         {
             get { return m_Options; }
@@ -318,6 +322,7 @@ namespace UnityEngine.UI
                 if (m_Options.Count > 0)
                 {
                     m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                    RefreshShownValue();
                 }
             }
         }
@@ -327,6 +332,15 @@ namespace UnityEngine.UI
             foreach (string option in options)
             {
                 m_Options.Add(new OptionData(option));
+            }
+            RefreshShownValue();
+        }
+
+        private void RefreshShownValue()
+        {
+            if (m_CaptionText != null && m_Options.Count > 0)
+            {
+                m_CaptionText.text = m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text;
             }
         }
     }

@@ -378,6 +378,18 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            DestroyDue();
+            if (pendingScene.HasValue)
+            {
+                var scene = pendingScene.Value;
+                pendingScene = null;
+                LoadNow(scene);
+            }
+            Input.EndFrame();
+        }
+
+        internal static void DestroyDue()
+        {
             for (int round = 0; round < 100; round++)
             {
                 var due = destroyQueue.FindAll(d => d.Value <= Time.s_Time + 1e-6);
@@ -391,13 +403,6 @@ namespace UnityEngine
                     DestroyNow(d.Key);
                 }
             }
-            if (pendingScene.HasValue)
-            {
-                var scene = pendingScene.Value;
-                pendingScene = null;
-                LoadNow(scene);
-            }
-            Input.EndFrame();
         }
 
         internal static void DestroyNow(Object obj)

@@ -31,10 +31,12 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame of 1/60 s: time; pending Start; Update; coroutines; FrameTick; OnGUI;
-        /// FrameEnded; deferred Destroy; pending scene load.
+        /// FrameEnded; deferred Destroy; pending scene load. Host input between frames belongs to
+        /// the frame before, so what it destroyed is gone before this frame's Start calls.
         /// </summary>
         public static void Step()
         {
+            EngineCore.DestroyDue();
             EngineCore.BeginFrame();
             EngineCore.RunStarts();
             EngineCore.RunMessage("Update");

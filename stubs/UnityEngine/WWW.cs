@@ -34,12 +34,14 @@ namespace UnityEngine
         }
     }
 
-    // A request starts at once on a background task; a coroutine waits for isDone.
+    // A request starts at once on a background task; a coroutine waits for isDone. The host runs
+    // frames faster than real time, so isDone waits for the reply: it is there by the next frame.
     // Without a form it is a GET, with one a POST of the form's data.
     public class WWW
     {
         private static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
+        private readonly Task request;
         private volatile bool done;
         private string responseError;
         private string responseText = "";
@@ -58,12 +60,16 @@ namespace UnityEngine
                 return;
             }
             byte[] body = form == null ? null : form.data;
-            Task.Run(() => Send(target, body));
+            request = Task.Run(() => Send(target, body));
         }
 
         public bool isDone
         {
-            get { return done; }
+            get
+            {
+                request?.Wait();
+                return done;
+            }
         }
 
         public string error
