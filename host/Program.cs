@@ -33,6 +33,8 @@ namespace Host
                 }
                 Print();
             }
+            // The engine writes PlayerPrefs when the game quits.
+            PlayerPrefs.Save();
             return 0;
         }
 

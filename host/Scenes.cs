@@ -40,6 +40,7 @@ namespace Host
             GameObject game = Build.Obj("Game");
             Build.Add<GravityController>(game);
             Build.Add<LevelAnalystic>(game);
+            AddRecords(game.transform);
             Build.Add<PassTimer>(Build.Obj("PassTimer"));
 
             // Input: four arrow buttons that repeat while held, and a swipe area.

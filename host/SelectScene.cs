@@ -238,12 +238,11 @@ namespace Host
 
         /// <summary>
         /// The daily card box (SignInMenu): a treasure shows a card, received once or, after an ad,
-        /// twice; the box has a chance of that ad being skipped (NoAdGain, NoAd).
+        /// twice; the scene gives that ad a chance of being skipped (NoAdGain, NoAd).
         /// </summary>
         static void AddCardBox(Transform canvas, Transform[] counters)
         {
             GameObject box = Build.Obj("CardBoxMenu", canvas, false);
-            Build.Add<NoAdGain>(box, "noAdProbability", 0.3f);
             GameObject treasures = Build.Obj("Treasures", box.transform);
             GameObject buttons = Build.Obj("CardBoxButtons", box.transform);
             var onFlyFinish = new UnityEvent();
@@ -256,8 +255,9 @@ namespace Host
                     cardItem = AddCardItem("Box" + CardTypes[i], box.transform, CardTypes[i], counters[i], 2, buttons, false, onFlyFinish),
                 };
             }
-            SignInMenu signIn = Build.Add<SignInMenu>(Build.Obj("SignInMenu", canvas), "cardBoxMenu", box, "treasuresRoot", treasures,
-                "cardsInfo", cardsInfo);
+            GameObject signInObj = Build.Obj("SignInMenu", canvas);
+            Build.Add<NoAdGain>(signInObj, "noAdProbability", 0.3f);
+            SignInMenu signIn = Build.Add<SignInMenu>(signInObj, "cardBoxMenu", box, "treasuresRoot", treasures, "cardsInfo", cardsInfo);
             for (int i = 0; i < 3; i++)
             {
                 int index = i;

@@ -37,6 +37,10 @@ namespace Tests
             info.ArgumentList.Add(MailDir);
             process = Process.Start(info);
             string line = process.StandardOutput.ReadLine();
+            if (line == null || !line.StartsWith("http "))
+            {
+                throw new InvalidOperationException("the stand-in servers did not start (is port 25 taken?): " + line);
+            }
             string port = line.Substring(line.LastIndexOf(':') + 1);
             process.StandardOutput.ReadLine();
             process.StandardOutput.ReadLine();
@@ -99,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LaterLaunchGoesToSelectWhileTheCardBoxIsClosedElseToGame()
+        public void LaterLaunchGoesToSelectWhileTodaysCardBoxIsUnopenedElseToGame()
         {
             PlayerPrefs.SetInt(FirstPage.KeyName, 0);
             Load("First");
@@ -142,9 +146,8 @@ namespace Tests
             Do("swipe up", "swipe right", "swipe right", "swipe down");
             Assert.Contains("新记录已寄出!", Log);
             Assert.False(PlayerPrefs.HasKey(RecordKey));
-            string device = "\"deviceId\":\"" + SystemInfo.deviceUniqueIdentifier;
             Assert.Contains("[{\"level\":1,\"step\":4,\"rollSteps\":\"URRD\"}]\",\"email", servers.Records());
-            Assert.Contains(device, servers.Records());
+            Assert.Contains("\"deviceId\":\"" + SystemInfo.deviceUniqueIdentifier, servers.Records());
 
             // Offline: the death's play process stays queued until a later upload succeeds.
             Environment.SetEnvironmentVariable("PHARAOH_WWW_HOSTS", null);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Newtonsoft.Json;
 
 using Dalrero.Generic;
 namespace Dalrero.Generic
@@ -11,6 +12,7 @@ namespace Dalrero.Generic
         public Vector3 eulerAngle;
         public Vector3 localScale;
 
+        [JsonConstructor]
         public TransformData(Vector3 pos, Quaternion rotation)
         {
             positon = pos;
