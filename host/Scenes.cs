@@ -86,6 +86,12 @@ namespace Host
 
             Build.Add<MessageManager>(Build.Obj("MessageManager", canvas), "messageText", Build.Label("Message", canvas, "", false));
             Build.Add<ClassicalGame>(Build.Obj("ClassicalGame"));
+            AddMenus(canvas, ui, cameraObj);
+            AddLevelIntro(canvas);
+            AddTimers(canvas, ui, dieMenu);
+            AddPassTime(canvas);
+            AddRedPoint(canvas, "Hint");
+            AddBackground(cameraObj.GetComponent<Camera>());
         }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
         /// </summary>
         public static void Step()
         {
-            EngineCore.DestroyDue();
             EngineCore.BeginFrame();
             EngineCore.RunStarts();
             EngineCore.RunMessage("Update");
