@@ -33,6 +33,7 @@ namespace Host
             // The editing panel, hidden while a layout is tested.
             GameObject editPanel = Build.Obj("EditPanel", canvas);
             InputField path = Build.Add<InputField>(Build.Obj("Path", editPanel.transform));
+            AddSensitiveWords(path);
             EditorSaver saver = Build.Add<EditorSaver>(Build.Obj("EditorSaver"), "pathField", path, "hideOnTest", editPanel);
             Build.Button("Save", editPanel.transform, saver.Save);
             Build.Button("Load", editPanel.transform, saver.Load);

@@ -27,6 +27,7 @@ namespace Host
             Build.Add<SmoothFollowPlayer>(cameraObj, "firstDir", new Vector3(0, 14, -10));
 
             Transform canvas = Build.Canvas();
+            AddColors(canvas);
             UIEvents ui = Build.Add<UIEvents>(Build.Obj("UIEvents", canvas));
 
             // The map root and the death menu it opens.
@@ -86,6 +87,10 @@ namespace Host
 
             Build.Add<MessageManager>(Build.Obj("MessageManager", canvas), "messageText", Build.Label("Message", canvas, "", false));
             Build.Add<ClassicalGame>(Build.Obj("ClassicalGame"));
+            AddShare(canvas);
+            AddQA(canvas);
+            AddGuide(canvas);
+            AddLanguage(canvas);
             AddMenus(canvas, ui, cameraObj);
             AddLevelIntro(canvas);
             AddTimers(canvas, ui, dieMenu);

@@ -92,7 +92,9 @@ namespace Tests
             }
             PlayerPrefs.SetInt("timeOnUseCard4", TimeShower.GetTimestamp() - 3601);
             PlayerPrefs.SetInt("timeOnUseCard5", TimeShower.GetTimestamp() - 3000);
+            PlayerPrefs.SetInt(ClassicalModeOrder.LastLevelKeyName, 7);
             Load("Select");
+            Assert.Equal(-600f, ((RectTransform)EngineHost.Find("StageContent").transform).anchoredPosition.x);
             Assert.Equal("12", TextOf("TotalStar"));
             Assert.False(Active("Stage2Lock"));
             Assert.True(Active("Stage3Lock") && Active("Stage4Lock"));

@@ -91,6 +91,8 @@ namespace  Dalrero.RollingPharaoh
             }
             needAnswerList.Remove(curID);
             Save();
+            // Reports the id that was just answered, before ShowOneQA changes curID.
+            TalkingData.OnQA(curID, index);
             if (needAnswerList.Count > 0)
             {
                 ShowOneQA(needAnswerList[0]);
@@ -99,9 +101,6 @@ namespace  Dalrero.RollingPharaoh
             {
                 qAShower.ShowQA(OneQA.EndThanks, null);
             }
-            // Reports the id that was just answered; curID is changed by ShowOneQA above, so this
-            // reads the id of the next question when one is shown.
-            TalkingData.OnQA(curID, index);
         }
 
         void Save()

@@ -36,6 +36,7 @@ namespace UnityEngine
         /// </summary>
         public static void Step()
         {
+            EngineCore.DestroyDue();
             EngineCore.BeginFrame();
             EngineCore.RunStarts();
             EngineCore.RunMessage("Update");
