@@ -42,6 +42,8 @@ namespace Host
             AddFreeCards(canvas, counters);
             AddCardBox(canvas, counters);
             AddLeaderboard(canvas);
+            AddQuitMenu(canvas);
+            AddBackKeys(canvas, "LevelMenuClose", "StageUnlockClose", "CloseStore", "CloseNoviceGift", "CloseSkins", "CloseFreeCard", "CloseCardBox");
         }
 
         /// <summary>Ten stage buttons, the level menu of the chosen stage and the unlock menu of a locked one.</summary>

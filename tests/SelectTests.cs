@@ -54,9 +54,17 @@ namespace Tests
             }
         }
 
-        void WinLevelOne()
+        void LoadLevelOne()
         {
-            Do("wait 2", "swipe up", "swipe right", "swipe right", "swipe down", "wait 3");
+            GameController.CurModeType = GameModeType.Classical;
+            ClassicalModeOrder.CurLevel = 1;
+            Load("Game");
+            Wait(2);
+        }
+
+        void WinLevel()
+        {
+            Do("swipe up", "swipe right", "swipe right", "swipe down", "wait 3");
         }
 
         [Fact]
@@ -127,8 +135,7 @@ namespace Tests
             Assert.True(Active("SkinInUse"));
             Assert.Equal("Gold", PharaohPrefabManager.CurPharaohName);
 
-            ClassicalModeOrder.CurLevel = 1;
-            Load("Game");
+            LoadLevelOne();
             MeshRenderer model = PlayerController.Instance.WholePlayer.GetComponentInChildren<MeshRenderer>();
             Assert.Same(Resources.Load<Material>("Pharaohs/Gold/PlayerMat"), model.sharedMaterial);
             PharaohOwnManager.UsingName = PharaohPrefabManager.DefaultName;
@@ -243,16 +250,15 @@ namespace Tests
         [Fact]
         public void J11_StarRewardCardsAfterAPerfectLevelAreCreditedOnce()
         {
-            ClassicalModeOrder.CurLevel = 1;
-            Load("Game");
-            WinLevelOne();
+            LoadLevelOne();
+            WinLevel();
             Assert.True(Active("RewardHint") && Active("RewardResurgence"));
             Assert.False(Active("RewardStageUnlock"));
             Do("click ReceiveReward", "wait 3");
             Assert.Equal(new[] { 11, 11, 10 }, new[] { Cards(CardType.Hint), Cards(CardType.Resurgence), Cards(CardType.StageUnlock) });
 
-            Do("click Replay", "wait 1");
-            WinLevelOne();
+            Do("click Replay", "wait 2");
+            WinLevel();
             Assert.False(Active("CardReward"));
             Assert.Equal(11, Cards(CardType.Hint));
         }
