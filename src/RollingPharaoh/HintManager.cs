@@ -8,10 +8,8 @@ namespace Dalrero.RollingPharaoh
     /// back first, then the solution rolls the pharaoh to the goal while the player's input
     /// waits. One card is owed for each perfect (3-star) level.
     /// </summary>
-    public class HintManager : BaseCard
+    public class HintManager : KeptCard<HintManager>
     {
-        private static HintManager instance;
-
         /// <summary>
         /// The pharaoh the hint was used on; a new pharaoh (restart, next level) has none.
         /// </summary>
@@ -19,25 +17,6 @@ namespace Dalrero.RollingPharaoh
 
         [SerializeField]
         private float moveInterval = 0.2f;
-
-        /// <summary>
-        /// Found in the scene or created, then kept across scenes.
-        /// </summary>
-        public static HintManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = FindObjectOfType<HintManager>();
-                    if (instance == null)
-                    {
-                        instance = new GameObject("HintManager").AddComponent<HintManager>();
-                    }
-                }
-                return instance;
-            }
-        }
 
         /// <summary>
         /// True once the hint has been used on the current pharaoh.
@@ -50,8 +29,6 @@ namespace Dalrero.RollingPharaoh
             }
         }
 
-        protected override string KeyName { get { return "HintManager_CardNum"; } }
-        protected override string StarRewardKeyName { get { return "HintManager_StarReward"; } }
         public override CardType ThisType { get { return CardType.Hint; } }
 
         public static int GetMinStep(string mapName)
@@ -94,21 +71,6 @@ namespace Dalrero.RollingPharaoh
                 return;
             }
             base.UseCard();
-        }
-
-        protected override void Awake()
-        {
-            // A second copy (from a scene loaded later) removes itself before it loads or
-            // grants anything.
-            if (instance != null && instance != this)
-            {
-                enabled = false;
-                Destroy(this);
-                return;
-            }
-            instance = this;
-            DontDestroyOnLoad(gameObject);
-            base.Awake();
         }
 
         protected override void OnUseCardSuccess()
