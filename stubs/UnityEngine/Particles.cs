@@ -123,16 +123,6 @@ namespace UnityEngine
                 get { return m_Color; }
             }
 
-            public Gradient gradient
-            {
-                get { return m_GradientMax; }
-            }
-
-            public Gradient gradientMin
-            {
-                get { return m_GradientMin; }
-            }
-
             public Gradient gradientMax
             {
                 get { return m_GradientMax; }

@@ -39,12 +39,9 @@ namespace UnityEngine
             set { m_UseGravity = value; }
         }
 
-        // The sum of the velocity changes asked for.
-        public Vector3 velocity { get; set; }
-
+        // Nothing simulates bodies here: a force is taken and has no effect.
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity = velocity + force;
         }
     }
 }

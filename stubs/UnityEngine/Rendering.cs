@@ -38,12 +38,6 @@ namespace UnityEngine
         {
             globalFloats[name] = value;
         }
-
-        public static float GetGlobalFloat(string name)
-        {
-            float value;
-            return globalFloats.TryGetValue(name, out value) ? value : 0f;
-        }
     }
 
     public class Material : Object
@@ -81,12 +75,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value)
         {
             textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture value;
-            return textures.TryGetValue(name, out value) ? value : null;
         }
 
         public void SetColor(string name, Color value)

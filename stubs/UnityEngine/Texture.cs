@@ -146,54 +146,24 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        // Reads 8-bit, non-interlaced PNG images (grey, grey+alpha, RGB, RGBA) and takes their size.
+        // Takes a PNG's size; the pixels of the PNGs written above (8-bit RGBA, unfiltered) are
+        // read back, those of any other PNG stay blank.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length < 33 || !data.AsSpan(0, 8).SequenceEqual(Signature))
             {
                 return false;
             }
-            int width = 0;
-            int height = 0;
-            int colorType = 0;
-            int depth = 0;
-            int interlace = 0;
+            Resize(ReadInt(data, 16), ReadInt(data, 20));
             MemoryStream idat = new MemoryStream();
-            int pos = 8;
-            while (pos + 8 <= data.Length)
+            for (int pos = 8; pos + 8 <= data.Length; pos += ReadInt(data, pos) + 12)
             {
-                int length = ReadInt(data, pos);
-                string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-                int start = pos + 8;
-                if (length < 0 || start + length > data.Length)
+                if (System.Text.Encoding.ASCII.GetString(data, pos + 4, 4) == "IDAT")
                 {
-                    return false;
+                    idat.Write(data, pos + 8, ReadInt(data, pos));
                 }
-                if (type == "IHDR")
-                {
-                    width = ReadInt(data, start);
-                    height = ReadInt(data, start + 4);
-                    depth = data[start + 8];
-                    colorType = data[start + 9];
-                    interlace = data[start + 12];
-                }
-                else if (type == "IDAT")
-                {
-                    idat.Write(data, start, length);
-                }
-                else if (type == "IEND")
-                {
-                    break;
-                }
-                pos = start + length + 4;
             }
-            if (width <= 0 || height <= 0)
-            {
-                return false;
-            }
-            Resize(width, height);
-            int channels = colorType == 0 ? 1 : colorType == 4 ? 2 : colorType == 2 ? 3 : colorType == 6 ? 4 : 0;
-            if (depth != 8 || interlace != 0 || channels == 0)
+            if (data[24] != 8 || data[25] != 6)
             {
                 return true;
             }
@@ -204,44 +174,16 @@ namespace UnityEngine
                 zlib.CopyTo(raw);
             }
             byte[] bytes = raw.ToArray();
-            int stride = width * channels;
-            byte[] previous = new byte[stride];
-            byte[] row = new byte[stride];
-            for (int r = 0; r < height && (r + 1) * (stride + 1) <= bytes.Length; r++)
+            int stride = m_Width * 4 + 1;
+            for (int r = 0; r < m_Height && bytes[r * stride] == 0; r++)
             {
-                int filter = bytes[r * (stride + 1)];
-                Array.Copy(bytes, r * (stride + 1) + 1, row, 0, stride);
-                for (int i = 0; i < stride; i++)
+                for (int x = 0; x < m_Width; x++)
                 {
-                    int left = i >= channels ? row[i - channels] : 0;
-                    int up = previous[i];
-                    int upLeft = i >= channels ? previous[i - channels] : 0;
-                    int add = filter == 1 ? left : filter == 2 ? up : filter == 3 ? (left + up) / 2 : filter == 4 ? Paeth(left, up, upLeft) : 0;
-                    row[i] = (byte)(row[i] + add);
+                    int p = r * stride + 1 + x * 4;
+                    pixels[(m_Height - 1 - r) * m_Width + x] = new Color(bytes[p] / 255f, bytes[p + 1] / 255f, bytes[p + 2] / 255f, bytes[p + 3] / 255f);
                 }
-                for (int x = 0; x < width; x++)
-                {
-                    int p = x * channels;
-                    float grey = row[p] / 255f;
-                    Color c = channels >= 3
-                        ? new Color(row[p] / 255f, row[p + 1] / 255f, row[p + 2] / 255f, channels == 4 ? row[p + 3] / 255f : 1f)
-                        : new Color(grey, grey, grey, channels == 2 ? row[p + 1] / 255f : 1f);
-                    pixels[(height - 1 - r) * width + x] = c;
-                }
-                byte[] swap = previous;
-                previous = row;
-                row = swap;
             }
             return true;
-        }
-
-        private static int Paeth(int a, int b, int c)
-        {
-            int p = a + b - c;
-            int pa = Math.Abs(p - a);
-            int pb = Math.Abs(p - b);
-            int pc = Math.Abs(p - c);
-            return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
         }
 
         private static byte ToByte(float value)
