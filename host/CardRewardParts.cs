@@ -19,8 +19,7 @@ namespace Host
             GameObject intro = Build.Label("CardRewardIntro", root.transform, "Star reward", false).gameObject;
             GameObject buttons = Build.Obj("CardRewardButtons", root.transform, false);
             CardRewardAnimation reward = Build.Add<CardRewardAnimation>(root, "buttonsRoot", buttons, "cardsIntro", intro);
-            var onFlyFinish = new UnityEvent();
-            onFlyFinish.AddListener(reward.OnFlyComplete);
+            UnityEvent onFlyFinish = EventOf(reward.OnFlyComplete);
             var cardObjs = new GameObject[3];
             for (int i = 0; i < cardObjs.Length; i++)
             {

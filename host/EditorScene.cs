@@ -1,4 +1,5 @@
 // Builder of the Editor scene.
+using Dalrero.Generic;
 using Dalrero.RollingPharaoh;
 using Dalrero.RollingPharaoh.LayoutEditor;
 using UnityEngine;
@@ -33,7 +34,7 @@ namespace Host
             // The editing panel, hidden while a layout is tested.
             GameObject editPanel = Build.Obj("EditPanel", canvas);
             InputField path = Build.Add<InputField>(Build.Obj("Path", editPanel.transform));
-            AddSensitiveWords(path);
+            Build.Add<SensitiveWordsChecker>(path.gameObject);
             EditorSaver saver = Build.Add<EditorSaver>(Build.Obj("EditorSaver"), "pathField", path, "hideOnTest", editPanel);
             Build.Button("Save", editPanel.transform, saver.Save);
             Build.Button("Load", editPanel.transform, saver.Load);
@@ -61,14 +62,7 @@ namespace Host
             }
 
             // While testing: roll buttons, restart and exit.
-            foreach (RollDirection dir in new[] { RollDirection.Up, RollDirection.Down, RollDirection.Left, RollDirection.Right })
-            {
-                GameObject arrow = Build.Obj(dir.ToString(), canvas);
-                PlayerControlEvents events = Build.Add<PlayerControlEvents>(arrow, "rollDirection", dir);
-                var onTrigger = new LostEvents.BoolEvent();
-                onTrigger.AddListener(events.PlayerInput);
-                Build.Add<LongPressButton>(arrow, "onTrigger", onTrigger);
-            }
+            AddRollArrows(canvas);
             Build.Button("Restart", canvas, saver.RestartTest);
             Build.Button("ExitTest", canvas, saver.ExitTest);
 

@@ -7,7 +7,6 @@ using Albevo.Net;
 using Dalrero.Generic;
 using Dalrero.RollingPharaoh;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Host
 {
@@ -18,9 +17,7 @@ namespace Host
             GameObject pageObj = Build.Obj("FirstPage");
             FirstPage page = Build.Add<FirstPage>(pageObj);
             Build.Add<SynchronizeDataNB>(pageObj);
-            var onSplashEnd = new UnityEvent();
-            onSplashEnd.AddListener(page.CheckCanSignIn);
-            var splash = new TimeEvents.TimeEventItem { enable = true, triggerTime = 1f, onTrigger = onSplashEnd };
+            var splash = new TimeEvents.TimeEventItem { enable = true, triggerTime = 1f, onTrigger = EventOf(page.CheckCanSignIn) };
             Build.Add<TimeEvents>(pageObj, "eventList", new List<TimeEvents.TimeEventItem> { splash });
 
             Build.Add<UserGameStatus>(Build.Obj("UserGameStatus"), "isMainScene", false);

@@ -1,10 +1,9 @@
-// Scene parts for sharing, the QA survey, guide pages, colour themes, languages and sensitive
-// words: objects and serialized references only, called from the scene builders.
+// Scene parts for sharing, the QA survey, guide pages, colour themes and languages: objects and
+// serialized references only, called from the scene builders.
 using cn.sharesdk.unity3d;
 using Dalrero.Generic;
 using Dalrero.RollingPharaoh;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -31,9 +30,7 @@ namespace Host
         {
             GameObject shareObj = Build.Obj("ShareScript");
             Build.Add<ShareSDK>(shareObj);
-            var onShareSuccess = new UnityEvent();
-            onShareSuccess.AddListener(() => HintManager.Instance.AddCard(1));
-            ShareScript share = Build.Add<ShareScript>(shareObj, "onShareSuccess", onShareSuccess);
+            ShareScript share = Build.Add<ShareScript>(shareObj, "onShareSuccess", EventOf(() => HintManager.Instance.AddCard(1)));
             GameObject button = Build.Button("Share", canvas, () => share.ShowShareMenu(true)).gameObject;
             Build.Add<LanguageImage>(button, "data", new[]
             {
@@ -156,12 +153,6 @@ namespace Host
                 LanguageManager.ShowEnglish();
                 note.SetContent("已切换到英文", "Switched to English");
             });
-        }
-
-        /// <summary>Masks banned words when the edit of the field ends.</summary>
-        static void AddSensitiveWords(InputField field)
-        {
-            Build.Add<SensitiveWordsChecker>(field.gameObject);
         }
     }
 }

@@ -1,5 +1,6 @@
 // The scene builders: each creates the objects its scene holds, with the game's components and
 // their serialized references, as the scene file would. No game rule lives here.
+using Albevo.Net;
 using Dalrero.RollingPharaoh;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,18 +42,12 @@ namespace Host
             GameObject game = Build.Obj("Game");
             Build.Add<GravityController>(game);
             Build.Add<LevelAnalystic>(game);
-            AddRecords(game.transform);
+            // PlayerController finds it to send a victory's best steps or a death's play process.
+            Build.Add<BreakMinStepNB>(Build.Obj("BreakMinStepNB", game.transform));
             Build.Add<PassTimer>(Build.Obj("PassTimer"));
 
             // Input: four arrow buttons that repeat while held, and a swipe area.
-            foreach (RollDirection dir in new[] { RollDirection.Up, RollDirection.Down, RollDirection.Left, RollDirection.Right })
-            {
-                GameObject arrow = Build.Obj(dir.ToString(), canvas);
-                PlayerControlEvents events = Build.Add<PlayerControlEvents>(arrow, "rollDirection", dir);
-                var onTrigger = new LostEvents.BoolEvent();
-                onTrigger.AddListener(events.PlayerInput);
-                Build.Add<LongPressButton>(arrow, "onTrigger", onTrigger);
-            }
+            AddRollArrows(canvas);
             GameObject swipeArea = Build.Obj("SwipeArea", canvas);
             Build.Add<FingerGesturesMovement>(swipeArea);
             Build.Add<FingerGestures>(swipeArea);
@@ -60,7 +55,7 @@ namespace Host
             Build.Add<MenuManager>(Build.Obj("MenuManager"), "switchButtonObj", switchButton.gameObject);
 
             Build.Button("Undo", canvas, ui.UseUndoCard);
-            Build.Button("Hint", canvas, ui.ShowHint);
+            Button hint = Build.Button("Hint", canvas, ui.ShowHint);
             Build.Button("Restart", canvas, ui.ReloadCurScene);
             Build.Button("Home", canvas, ui.LoadSelectScene);
             foreach (TextShower.TextType type in new[] { TextShower.TextType.Level, TextShower.TextType.RollStep,
@@ -95,8 +90,21 @@ namespace Host
             AddLevelIntro(canvas);
             AddTimers(canvas, ui, dieMenu);
             AddPassTime(canvas);
-            AddRedPoint(canvas, "Hint");
+            AddRedPoint(hint);
             AddBackground(cameraObj.GetComponent<Camera>());
+        }
+
+        /// <summary>Four arrow buttons that roll the pharaoh, repeating while held.</summary>
+        static void AddRollArrows(Transform canvas)
+        {
+            foreach (RollDirection dir in new[] { RollDirection.Up, RollDirection.Down, RollDirection.Left, RollDirection.Right })
+            {
+                GameObject arrow = Build.Obj(dir.ToString(), canvas);
+                PlayerControlEvents events = Build.Add<PlayerControlEvents>(arrow, "rollDirection", dir);
+                var onTrigger = new LostEvents.BoolEvent();
+                onTrigger.AddListener(events.PlayerInput);
+                Build.Add<LongPressButton>(arrow, "onTrigger", onTrigger);
+            }
         }
     }
 }

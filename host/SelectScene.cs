@@ -102,11 +102,9 @@ namespace Host
             GameObject holder = Build.Obj(name + "Holder", parent);
             Button button = Build.Button(name, holder.transform);
             Text label = Build.Label(name + "Text", button.transform, noAdChance ? "Double (ad)" : "Ad");
-            var shown = new UnityEvent();
-            shown.AddListener(onAdShown);
             AdButton ad = Build.Add<AdButton>(holder, "AdSawCountKeyName", "AdButton_AdSawCount" + keyIndex,
                 "AdResetStartTimeKeyName", "AdButton_AdResetStartTime" + keyIndex, "buttonTag", buttonTag,
-                "timeShowText", Build.Label(name + "Time", holder.transform, "", false), "showAdButton", button, "onAdShown", shown);
+                "timeShowText", Build.Label(name + "Time", holder.transform, "", false), "showAdButton", button, "onAdShown", EventOf(onAdShown));
             Build.Add<ActiveLinkObjects>(holder, "sameActiveObjs", new[] { button.gameObject });
             if (noAdChance)
             {
@@ -247,8 +245,7 @@ namespace Host
             GameObject box = Build.Obj("CardBoxMenu", canvas, false);
             GameObject treasures = Build.Obj("Treasures", box.transform);
             GameObject buttons = Build.Obj("CardBoxButtons", box.transform);
-            var onFlyFinish = new UnityEvent();
-            onFlyFinish.AddListener(() => MenuManager.CloseMenu(box));
+            UnityEvent onFlyFinish = EventOf(() => MenuManager.CloseMenu(box));
             var cardsInfo = new SignInMenu.CardInfo[CardTypes.Length];
             for (int i = 0; i < cardsInfo.Length; i++)
             {

@@ -105,17 +105,11 @@ namespace Host
                 "textType", TextShower.TextType.CurPassTime, "useFormat", true);
         }
 
-        /// <summary>A red point on the named button of the parent until the button is first clicked.</summary>
-        static void AddRedPoint(Transform parent, string buttonName)
+        /// <summary>A red point on the button until the button is first clicked.</summary>
+        static void AddRedPoint(Button button)
         {
-            foreach (Transform child in parent)
-            {
-                if (child.name == buttonName)
-                {
-                    Build.Add<RedPointButton>(child.gameObject, "redPointObj", Build.Label(buttonName + "RedPoint", child, "!").gameObject,
-                        "redPointKeyName", "RedPoint_" + buttonName);
-                }
-            }
+            Build.Add<RedPointButton>(button.gameObject, "redPointObj", Build.Label(button.name + "RedPoint", button.transform, "!").gameObject,
+                "redPointKeyName", "RedPoint_" + button.name);
         }
 
         /// <summary>Game: a background camera that takes the main camera's view, with a backdrop stretched to the screen.</summary>

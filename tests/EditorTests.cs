@@ -7,17 +7,17 @@ using Xunit;
 
 namespace Tests
 {
-    public class EditorTests : EngineTest, IDisposable
+    public class EditorTests : EngineTest
     {
         // The game's modes are statics that outlive scenes: leave them as a fresh start finds them.
-        void IDisposable.Dispose()
+        public override void Dispose()
         {
             if (GameController.CurModeType == GameModeType.EditorTest)
             {
                 GameController.CurModeType = GameModeType.Classical;
             }
             Selection.IsPause = false;
-            Dispose();
+            base.Dispose();
         }
 
         // Screen points of cells: the camera looks straight down, a cell is 62.35 pixels.

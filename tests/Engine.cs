@@ -1,5 +1,6 @@
 // The stand-in engine as the tests' host: a fresh data folder and a clean engine for each test,
 // the host's scene builders, and no parallel tests (the engine is one static world).
+using Dalrero.RollingPharaoh;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,7 +23,7 @@ namespace Tests
             Scenes.RegisterAll();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             EngineHost.Reset();
             if (Directory.Exists(DataPath))
@@ -36,6 +37,15 @@ namespace Tests
         {
             SceneManager.LoadScene(scene);
             Wait(0.5f);
+        }
+
+        /// <summary>Starts a level of the classical mode in the Game scene and lets it settle.</summary>
+        protected void Play(int level)
+        {
+            GameController.CurModeType = GameModeType.Classical;
+            ClassicalModeOrder.CurLevel = level;
+            Load("Game");
+            Wait(1.5f);
         }
 
         /// <summary>Runs frames and keeps the log lines they wrote.</summary>
@@ -53,6 +63,11 @@ namespace Tests
                 Program.Run(command);
                 Log.AddRange(EngineHost.TakeLog());
             }
+        }
+
+        protected static bool Active(string name)
+        {
+            return EngineHost.Find(name) != null;
         }
 
         protected static string TextOf(string name)

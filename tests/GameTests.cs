@@ -12,14 +12,6 @@ namespace Tests
             { 'U', "click Up" }, { 'D', "click Down" }, { 'L', "click Left" }, { 'R', "click Right" }, { 'S', "click Switch" },
         };
 
-        void Play(int level)
-        {
-            GameController.CurModeType = GameModeType.Classical;
-            ClassicalModeOrder.CurLevel = level;
-            Load("Game");
-            Wait(1.5f);
-        }
-
         void Moves(string moves)
         {
             foreach (char move in moves)
@@ -31,8 +23,6 @@ namespace Tests
         }
 
         static PlayerRoll Pharaoh => PlayerController.Active;
-
-        static bool Active(string name) => EngineHost.Find(name) != null;
 
         [Fact]
         public void J1_PlayingLevelOneToTheGoalWinsWithThreeStarsAndKeepsTheBest()

@@ -9,14 +9,14 @@ using Xunit;
 
 namespace Tests
 {
-    public class PresentationTests : EngineTest, IDisposable
+    public class PresentationTests : EngineTest
     {
         // The level and the language are statics that outlive scenes: leave them as a fresh start finds them.
-        void IDisposable.Dispose()
+        public override void Dispose()
         {
             ClassicalModeOrder.CurLevel = 1;
             LanguageManager.ShowChinese();
-            Dispose();
+            base.Dispose();
         }
 
         static T Get<T>(string name) where T : Component

@@ -22,11 +22,6 @@ namespace Tests
             return Cards(CardType.Hint) + Cards(CardType.Resurgence) + Cards(CardType.StageUnlock) + Cards(CardType.Undo);
         }
 
-        static bool Active(string name)
-        {
-            return EngineHost.Find(name) != null;
-        }
-
         static bool Usable(string name)
         {
             return EngineHost.Find(name).GetComponent<Button>().interactable;
@@ -52,14 +47,6 @@ namespace Tests
             {
                 Wait(0.05f);
             }
-        }
-
-        void LoadLevelOne()
-        {
-            GameController.CurModeType = GameModeType.Classical;
-            ClassicalModeOrder.CurLevel = 1;
-            Load("Game");
-            Wait(2);
         }
 
         void WinLevel()
@@ -135,7 +122,7 @@ namespace Tests
             Assert.True(Active("SkinInUse"));
             Assert.Equal("Gold", PharaohPrefabManager.CurPharaohName);
 
-            LoadLevelOne();
+            Play(1);
             MeshRenderer model = PlayerController.Instance.WholePlayer.GetComponentInChildren<MeshRenderer>();
             Assert.Same(Resources.Load<Material>("Pharaohs/Gold/PlayerMat"), model.sharedMaterial);
             PharaohOwnManager.UsingName = PharaohPrefabManager.DefaultName;
@@ -250,7 +237,7 @@ namespace Tests
         [Fact]
         public void J11_StarRewardCardsAfterAPerfectLevelAreCreditedOnce()
         {
-            LoadLevelOne();
+            Play(1);
             WinLevel();
             Assert.True(Active("RewardHint") && Active("RewardResurgence"));
             Assert.False(Active("RewardStageUnlock"));

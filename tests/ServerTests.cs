@@ -140,9 +140,7 @@ namespace Tests
         [Fact]
         public void J14_RecordsAreUploadedAndAFailedUploadKeepsTheQueue()
         {
-            ClassicalModeOrder.CurLevel = 1;
-            Load("Game");
-            Wait(2f);
+            Play(1);
             Do("swipe up", "swipe right", "swipe right", "swipe down");
             Assert.Contains("新记录已寄出!", Log);
             Assert.False(PlayerPrefs.HasKey(RecordKey));

@@ -16,17 +16,10 @@ namespace Tests
             return EngineHost.Find(name);
         }
 
-        void LoadLevel(int level)
-        {
-            ClassicalModeOrder.CurLevel = level;
-            Load("Game");
-            Wait(1.5f);
-        }
-
         [Fact]
         public void J24_MenusPopOpenBlurAndCloseOnEscape()
         {
-            LoadLevel(1);
+            Play(1);
             Do("key Escape");
             GameObject menu = Find("GameMenu");
             Assert.InRange(menu.transform.localScale.x, 0.01f, 0.99f);
@@ -66,7 +59,7 @@ namespace Tests
         [Fact]
         public void J25_TutorialIdleTipRedPointAndDeathCountdown()
         {
-            LoadLevel(1);
+            Play(1);
             Assert.NotNull(Find("TutorialRoll"));
             Assert.Null(Find("TutorialGoal"));
             Wait(3f);
@@ -80,11 +73,11 @@ namespace Tests
 
             Assert.Null(Find("PassTime"));
             Do("swipe up", "swipe right", "swipe right", "swipe down");
-            LoadLevel(1);
+            Play(1);
             Assert.StartsWith("Time ", TextOf("PassTimeText"));
             Do("click Hint");
             Assert.Null(Find("HintRedPoint"));
-            LoadLevel(1);
+            Play(1);
             Assert.Null(Find("HintRedPoint"));
 
             Do("swipe left", "swipe left");
@@ -155,7 +148,7 @@ namespace Tests
         [Fact]
         public void ControllersOfOneGroupKeepOneActiveAndTheCounterCountsRequests()
         {
-            LoadLevel(1);
+            Play(1);
             Do("key Escape", "wait 0.5", "click Help");
             Assert.Null(Find("GameMenu"));
             Assert.NotNull(Find("HelpMenu"));
@@ -176,13 +169,13 @@ namespace Tests
         [Fact]
         public void TimeEventsAndTheLevelEventFireOnce()
         {
-            LoadLevel(1);
+            Play(1);
             Wait(3f);
             GameObject goal = Find("TutorialGoal");
             goal.SetActive(false);
             Wait(2f);
             Assert.False(goal.activeSelf);
-            LoadLevel(1);
+            Play(1);
             Assert.Null(Find("Tutorial"));
         }
     }

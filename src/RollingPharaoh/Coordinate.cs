@@ -87,6 +87,22 @@ namespace Dalrero.RollingPharaoh
             return Math.Abs(x - other.x) + Math.Abs(y - other.y) == 1;
         }
 
+        /// <summary>
+        /// The smaller x and the smaller y of the two.
+        /// </summary>
+        public static Coordinate Min(Coordinate a, Coordinate b)
+        {
+            return new Coordinate(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
+        }
+
+        /// <summary>
+        /// The larger x and the larger y of the two.
+        /// </summary>
+        public static Coordinate Max(Coordinate a, Coordinate b)
+        {
+            return new Coordinate(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
+        }
+
         public static int Dot(Coordinate a, Coordinate b)
         {
             return a.x * b.x + a.y * b.y;

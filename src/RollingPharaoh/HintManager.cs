@@ -42,14 +42,9 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public static void ShowHint()
         {
-            if (!CanShowHint())
-            {
-                return;
-            }
-            PassRollSaver.LevelPassData passData = GameController.GetPassRoll();
+            PassRollSaver.LevelPassData passData = GetHintToPlay();
             if (passData == null)
             {
-                MessageManager.ShowMessage("这一关没有提示！", "No hint for this level!", 3f);
                 return;
             }
             hintPlayer = PlayerController.Instance;
@@ -61,16 +56,10 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public override void UseCard()
         {
-            if (!CanShowHint())
+            if (GetHintToPlay() != null)
             {
-                return;
+                base.UseCard();
             }
-            if (GameController.GetPassRoll() == null)
-            {
-                MessageManager.ShowMessage("这一关没有提示！", "No hint for this level!", 3f);
-                return;
-            }
-            base.UseCard();
         }
 
         protected override void OnUseCardSuccess()
@@ -83,10 +72,22 @@ namespace Dalrero.RollingPharaoh
             return GetPerfectLevelNumber();
         }
 
-        static bool CanShowHint()
+        /// <summary>
+        /// The level's solution when a hint can start now, else null; a level without one says so.
+        /// </summary>
+        static PassRollSaver.LevelPassData GetHintToPlay()
         {
             PlayerController controller = PlayerController.Instance;
-            return controller != null && controller.CanInput && !controller.IsDead && !HasUseHint;
+            if (controller == null || !controller.CanInput || controller.IsDead || HasUseHint)
+            {
+                return null;
+            }
+            PassRollSaver.LevelPassData passData = GameController.GetPassRoll();
+            if (passData == null)
+            {
+                MessageManager.ShowMessage("这一关没有提示！", "No hint for this level!", 3f);
+            }
+            return passData;
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ namespace Dalrero.RollingPharaoh
     /// </summary>
     public static class MySceneManager
     {
-        public const int FirstScene = 0;
         public const int SelectScene = 1;
         public const int GameScene = 2;
         public const int EditorScene = 3;

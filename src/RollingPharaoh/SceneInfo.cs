@@ -18,11 +18,10 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public void RemoveOffset()
         {
-            Coordinate min = landCoor;
-            min = Min(min, victoryCoor);
+            Coordinate min = Coordinate.Min(landCoor, victoryCoor);
             foreach (DeviceInfo device in info)
             {
-                min = Min(min, device.coor);
+                min = Coordinate.Min(min, device.coor);
             }
 
             landCoor -= min;
@@ -38,11 +37,6 @@ namespace Dalrero.RollingPharaoh
                     }
                 }
             }
-        }
-
-        private static Coordinate Min(Coordinate a, Coordinate b)
-        {
-            return new Coordinate(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Dalrero.Generic;
 using Dalrero.RollingPharaoh.LayoutEditor;
@@ -79,9 +78,8 @@ namespace Dalrero.RollingPharaoh
             map.DestroyAllDevices();
             map.AddDevice(DeviceType.Victory, sceneInfo.victoryCoor);
 
-            Coordinate min = sceneInfo.landCoor;
-            Coordinate max = sceneInfo.landCoor;
-            Include(sceneInfo.victoryCoor, ref min, ref max);
+            Coordinate min = Coordinate.Min(sceneInfo.landCoor, sceneInfo.victoryCoor);
+            Coordinate max = Coordinate.Max(sceneInfo.landCoor, sceneInfo.victoryCoor);
             BaseDevice[] built = new BaseDevice[sceneInfo.info.Length];
             for (int i = 0; i < built.Length; i++)
             {
@@ -89,7 +87,8 @@ namespace Dalrero.RollingPharaoh
                 built[i] = map.AddDevice(deviceInfo.type, deviceInfo.coor);
                 if (built[i] != null)
                 {
-                    Include(deviceInfo.coor, ref min, ref max);
+                    min = Coordinate.Min(min, deviceInfo.coor);
+                    max = Coordinate.Max(max, deviceInfo.coor);
                     if (!map.deviceTypeList.Contains(deviceInfo.type))
                     {
                         map.deviceTypeList.Add(deviceInfo.type);
@@ -160,12 +159,6 @@ namespace Dalrero.RollingPharaoh
             }
 
             return device;
-        }
-
-        private static void Include(Coordinate coor, ref Coordinate min, ref Coordinate max)
-        {
-            min = new Coordinate(Math.Min(min.x, coor.x), Math.Min(min.y, coor.y));
-            max = new Coordinate(Math.Max(max.x, coor.x), Math.Max(max.y, coor.y));
         }
     }
 }

@@ -32,13 +32,13 @@ namespace Dalrero.RollingPharaoh
         private CardGetButton curCard;
 
         /// <summary>
-        /// True until today's box has been opened.
+        /// True until today's box has been opened; a missing key reads as day 0.
         /// </summary>
         public static bool CanOpenCardBox
         {
             get
             {
-                return !PlayerPrefs.HasKey(LastOpenDayKeyName) || PlayerPrefs.GetInt(LastOpenDayKeyName) != TimeShower.GetDay();
+                return PlayerPrefs.GetInt(LastOpenDayKeyName) != TimeShower.GetDay();
             }
         }
 

@@ -8,22 +8,10 @@ namespace Dalrero.RollingPharaoh
         public const int LevelsPerStage = 5;
         public const int StarsPerStage = 10;
 
-        static int curStage = 1;
-
         /// <summary>
         /// The 1-based stage chosen on the select scene.
         /// </summary>
-        public static int CurStage
-        {
-            get
-            {
-                return curStage;
-            }
-            set
-            {
-                curStage = value;
-            }
-        }
+        public static int CurStage { get; set; } = 1;
 
         /// <summary>
         /// Levels 1-5 give 1, 6-10 give 2.

@@ -12,21 +12,14 @@ namespace Dalrero.RollingPharaoh
         const string DataKeyName = "UserData_Data";
 
         /// <summary>
-        /// Read from PlayerPrefs on each access, so it always matches what is stored.
+        /// Read from PlayerPrefs on each access, so it always matches what is stored. Nothing
+        /// stored reads as an empty string, which gives no data.
         /// </summary>
         public static UserSaveData Data
         {
             get
             {
-                if (PlayerPrefs.HasKey(DataKeyName))
-                {
-                    UserSaveData data = DataSaver.FromJson<UserSaveData>(PlayerPrefs.GetString(DataKeyName));
-                    if (data != null)
-                    {
-                        return data;
-                    }
-                }
-                return new UserSaveData();
+                return DataSaver.FromJson<UserSaveData>(PlayerPrefs.GetString(DataKeyName)) ?? new UserSaveData();
             }
         }
 
@@ -58,7 +51,7 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public static void SetPassData(int level, int stars, int steps, int time)
         {
-            if (level < 1 || level > UserSaveData.LevelCount)
+            if (!HasRecord(level))
             {
                 return;
             }

@@ -19,7 +19,7 @@ namespace Dalrero.RollingPharaoh
         {
             get
             {
-                return GetCount(EnterGameKeyName);
+                return PlayerPrefs.GetInt(EnterGameKeyName);
             }
         }
 
@@ -27,20 +27,15 @@ namespace Dalrero.RollingPharaoh
         {
             get
             {
-                return GetCount(EnterMainSceneKeyName);
+                return PlayerPrefs.GetInt(EnterMainSceneKeyName);
             }
         }
 
         void Awake()
         {
             string keyName = isMainScene ? EnterMainSceneKeyName : EnterGameKeyName;
-            PlayerPrefs.SetInt(keyName, GetCount(keyName) + 1);
+            PlayerPrefs.SetInt(keyName, PlayerPrefs.GetInt(keyName) + 1);
             PlayerPrefs.Save();
-        }
-
-        static int GetCount(string keyName)
-        {
-            return PlayerPrefs.HasKey(keyName) ? PlayerPrefs.GetInt(keyName) : 0;
         }
     }
 }

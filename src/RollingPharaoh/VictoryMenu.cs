@@ -68,7 +68,7 @@ namespace Dalrero.RollingPharaoh
 
             int level = ClassicalModeOrder.CurLevel;
             int steps = PlayerController.Instance.RollStep;
-            int stars = GetStars(steps, HintManager.GetMinStep(GameController.MapName));
+            int stars = GetStars(steps, GameController.GetMinStep());
             UserData.SetPassData(level, stars, steps, Mathf.RoundToInt(PassTimer.Instance.CurTime * 1000f));
             TalkingData.OnSceneFinish(level);
 

@@ -12,8 +12,6 @@ namespace Dalrero.RollingPharaoh
         private static AdShower instance;
         private static bool preloaded;
 
-        private Action<string> onFail;
-
         static AdShower()
         {
             EngineHost.FrameTick += () => preloaded = true;
@@ -54,10 +52,9 @@ namespace Dalrero.RollingPharaoh
             }
         }
 
-        // Kept for a failure that never comes here: every video completes.
+        // Every video completes here, so the failure callback is never called.
         public void SetFailCallback(Action<string> onFail)
         {
-            this.onFail = onFail;
         }
 
         public void ShowRewardVideoAd(Action onSuccess)

@@ -32,35 +32,10 @@ public class UniWebView : MonoBehaviour
     }
 }
 
-// A message from a page, parsed from its "scheme://path?key=value&..." url.
+// A message from a page. No page is loaded here, so none is ever received.
 public struct UniWebViewMessage
 {
-    private readonly string rawMessage;
-
-    public UniWebViewMessage(string rawMessage)
-    {
-        this.rawMessage = rawMessage;
-        args = new Dictionary<string, string>();
-        int schemeEnd = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        string rest = schemeEnd < 0 ? rawMessage : rawMessage.Substring(schemeEnd + 3);
-        int query = rest.IndexOf('?');
-        path = Uri.UnescapeDataString(query < 0 ? rest : rest.Substring(0, query));
-        if (query >= 0)
-        {
-            foreach (string pair in rest.Substring(query + 1).Split('&', StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] parts = pair.Split('=', 2);
-                args[Uri.UnescapeDataString(parts[0])] = parts.Length > 1 ? Uri.UnescapeDataString(parts[1]) : "";
-            }
-        }
-    }
-
     public string path { get; }
 
     public Dictionary<string, string> args { get; }
-
-    public override string ToString()
-    {
-        return rawMessage;
-    }
 }

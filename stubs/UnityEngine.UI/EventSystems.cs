@@ -23,17 +23,7 @@ namespace UnityEngine.EventSystems
             EngineHost.Resetting += systems.Clear;
         }
 
-        public static EventSystem current
-        {
-            get { return systems.Count > 0 ? systems[0] : null; }
-            set
-            {
-                if (systems.Remove(value))
-                {
-                    systems.Insert(0, value);
-                }
-            }
-        }
+        public static EventSystem current { get { return systems.Count > 0 ? systems[0] : null; } }
 
         public bool IsPointerOverGameObject(int pointerId)
         {
@@ -57,7 +47,7 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
 
         // Overlay canvases have no press camera.
         public Camera pressEventCamera { get { return null; } }

@@ -48,11 +48,7 @@ namespace UnityEngine
         [SerializeField]
         private GUIStyle m_button = new GUIStyle();
 
-        public GUIStyle button
-        {
-            get { return m_button; }
-            set { m_button = value; }
-        }
+        public GUIStyle button { get { return m_button; } }
     }
 
     [System.Serializable]

@@ -93,11 +93,7 @@ namespace UnityEngine.UI
         [SerializeField]
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -184,11 +180,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public ScrollEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } }
     }
 
     public class InputField : Selectable
@@ -258,17 +250,9 @@ namespace UnityEngine.UI
             set { m_ContentType = value; }
         }
 
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
 
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
     }
 
     public class Dropdown : Selectable
@@ -288,11 +272,7 @@ namespace UnityEngine.UI
                 m_Text = text;
             }
 
-            public string text
-            {
-                get { return m_Text; }
-                set { m_Text = value; }
-            }
+            public string text { get { return m_Text; } }
         }
 
         [SerializeField]
@@ -305,11 +285,7 @@ namespace UnityEngine.UI
         [SerializeField]
         private Text m_CaptionText;
 
-        public List<OptionData> options
-        {
-            get { return m_Options; }
-            set { m_Options = value; }
-        }
+        public List<OptionData> options { get { return m_Options; } }
 
         /// <summary>
         /// Index of the chosen option, kept within the options; unchanged while there are none.
@@ -367,23 +343,11 @@ namespace UnityEngine.UI
 
         private bool listening;
 
-        public ScrollRectEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        public Scrollbar horizontalScrollbar
-        {
-            get { return m_HorizontalScrollbar; }
-            set { m_HorizontalScrollbar = value; }
-        }
+        public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } }
 
-        public Scrollbar verticalScrollbar
-        {
-            get { return m_VerticalScrollbar; }
-            set { m_VerticalScrollbar = value; }
-        }
+        public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } }
 
         private void OnEnable()
         {
@@ -425,16 +389,8 @@ namespace UnityEngine.UI
         [SerializeField]
         private Vector2 m_Spacing = Vector2.zero;
 
-        public Vector2 cellSize
-        {
-            get { return m_CellSize; }
-            set { m_CellSize = value; }
-        }
+        public Vector2 cellSize { get { return m_CellSize; } }
 
-        public Vector2 spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
+        public Vector2 spacing { get { return m_Spacing; } }
     }
 }

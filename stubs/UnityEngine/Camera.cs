@@ -63,12 +63,10 @@ namespace UnityEngine
             return t.position + t.rotation * (ViewDirection(position) * position.z);
         }
 
-        /// <summary>The ray from the near plane through the screen point.</summary>
+        /// <summary>The ray through the screen point; only its direction is kept, as nothing asks for the origin.</summary>
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            Transform t = transform;
-            Vector3 direction = ViewDirection(pos);
-            return new Ray(t.position + t.rotation * (direction * m_NearClipPlane), t.rotation * direction);
+            return new Ray(transform.rotation * ViewDirection(pos));
         }
 
         // In camera space, the point under the screen position at one unit of depth.
@@ -82,18 +80,11 @@ namespace UnityEngine
 
     public struct Ray
     {
-        private Vector3 m_Origin;
         private Vector3 m_Direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        internal Ray(Vector3 direction)
         {
-            m_Origin = origin;
             m_Direction = direction.normalized;
-        }
-
-        public Vector3 origin
-        {
-            get { return m_Origin; }
         }
 
         public Vector3 direction

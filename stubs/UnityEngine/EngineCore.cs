@@ -221,18 +221,13 @@ namespace UnityEngine
         {
             while (true)
             {
-                var ready = pendingStart.FindAll(mb => mb.destroyed || mb.m_OnEnableCalled);
+                var ready = pendingStart.FindAll(mb => mb.m_OnEnableCalled);
                 if (ready.Count == 0)
                 {
                     return;
                 }
                 foreach (MonoBehaviour mb in ready)
                 {
-                    if (mb.destroyed)
-                    {
-                        pendingStart.Remove(mb);
-                        continue;
-                    }
                     if (!mb.m_OnEnableCalled)
                     {
                         // Turned off by an earlier Start: it starts when it is next enabled.
@@ -530,13 +525,7 @@ namespace UnityEngine
         // Destroys what is not kept with DontDestroyOnLoad, then builds the new scene.
         private static void LoadNow((string name, int index, Action build) scene)
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.destroyed && go.m_Transform.m_Parent == null && !go.dontDestroy)
-                {
-                    DestroyNow(go);
-                }
-            }
+            DestroyRoots(false);
             activeScene = scene.index;
             Build(scene.build);
         }
@@ -556,15 +545,21 @@ namespace UnityEngine
             }
         }
 
-        internal static void Clear()
+        // Every root object with its hierarchy; those kept with DontDestroyOnLoad only if all.
+        private static void DestroyRoots(bool all)
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (!go.destroyed && go.m_Transform.m_Parent == null)
+                if (!go.destroyed && go.m_Transform.m_Parent == null && (all || !go.dontDestroy))
                 {
                     DestroyNow(go);
                 }
             }
+        }
+
+        internal static void Clear()
+        {
+            DestroyRoots(true);
             objects.Clear();
             behaviours.Clear();
             pendingStart.Clear();

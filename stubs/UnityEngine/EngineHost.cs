@@ -72,11 +72,6 @@ namespace UnityEngine
             Input.SetTouch(fingerId, position, phase);
         }
 
-        public static void ClearTouches()
-        {
-            Input.touches.Clear();
-        }
-
         /// <summary>Sets a field (any access, inherited too; else a writable property) by name, as a scene file does.</summary>
         public static void Set(object target, string field, object value)
         {

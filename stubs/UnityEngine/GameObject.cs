@@ -109,12 +109,10 @@ namespace UnityEngine
             {
                 return default;
             }
-            foreach (Component c in go.components)
+            T own = go.GetComponent<T>();
+            if (own != null)
             {
-                if (c is T t)
-                {
-                    return t;
-                }
+                return own;
             }
             foreach (Transform child in go.m_Transform.m_Children)
             {

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static readonly List<Touch> touches = new List<Touch>();
+        private static readonly List<Touch> touches = new List<Touch>();
 
         public static bool GetKeyDown(KeyCode key)
         {

@@ -78,11 +78,7 @@ namespace UnityEngine
         /// <summary>Keeps a root object (and its hierarchy) alive when a scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (ReferenceEquals(go, null) && target is Component c)
-            {
-                go = c.m_GameObject;
-            }
+            GameObject go = target as GameObject ?? (target as Component)?.m_GameObject;
             if (!IsNull(go) && go.m_Transform.m_Parent == null)
             {
                 go.dontDestroy = true;

@@ -8,14 +8,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
-
-        static Physics()
-        {
-            EngineHost.Resetting += () => gravity = DefaultGravity;
-        }
-
-        public static Vector3 gravity { get; set; } = DefaultGravity;
+        // Nothing is simulated here: the value has no effect.
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
     }
 
     public class Collider : Component

@@ -1,48 +1,28 @@
-// Stand-in for Unity's shaders, materials and renderers (engine not available here): values are kept, nothing is drawn.
+// Stand-in for Unity's shaders, materials and renderers (engine not available here): colours are kept, nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-        private static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
-
-        static Shader()
-        {
-            EngineHost.Resetting += () =>
-            {
-                shaders.Clear();
-                globalFloats.Clear();
-            };
-        }
-
         internal Shader()
         {
         }
 
-        // Every shader name exists here: the same name gives the same shader.
+        // Every shader name exists here.
         public static Shader Find(string name)
         {
-            Shader shader;
-            if (!shaders.TryGetValue(name, out shader))
-            {
-                shader = new Shader();
-                shader.name = name;
-                shaders[name] = shader;
-            }
-            return shader;
+            return new Shader { name = name };
         }
 
+        // Nothing is drawn here: the value has no effect.
         public static void SetGlobalFloat(string name, float value)
         {
-            globalFloats[name] = value;
         }
     }
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         internal Material() : this(Shader.Find("Standard"))
@@ -60,7 +40,6 @@ namespace UnityEngine
         {
             shader = source.shader;
             name = source.name;
-            textures = new Dictionary<string, Texture>(source.textures);
             colors = new Dictionary<string, Color>(source.colors);
         }
 
@@ -72,9 +51,9 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
+        // Nothing is drawn here: the texture is not kept.
         public void SetTexture(string name, Texture value)
         {
-            textures[name] = value;
         }
 
         public void SetColor(string name, Color value)
@@ -92,7 +71,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         // The shared material; a blank one until a scene or prefab sets it.
-        [SerializeField] private Material m_Material = new Material(Shader.Find("Standard"));
+        [SerializeField] private Material m_Material = new Material();
         [System.NonSerialized] private bool instanced;
 
         public Material sharedMaterial

@@ -248,7 +248,7 @@ namespace UnityEngine
                 }
                 return array;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            if (ObjectCopier.IsList(type))
             {
                 var list = (System.Collections.IList)Activator.CreateInstance(type);
                 foreach (JToken item in (JArray)token)
@@ -261,12 +261,7 @@ namespace UnityEngine
             {
                 object value = ObjectCopier.Create(type);
                 ObjectCopier.InitNulls(value);
-                foreach (JProperty m in members.Properties())
-                {
-                    Type memberType = ObjectCopier.MemberType(type, m.Name)
-                        ?? throw new InvalidOperationException("Resources: " + type.FullName + " has no field '" + m.Name + "'");
-                    ObjectCopier.SetMember(value, m.Name, Convert(m.Value, memberType, root));
-                }
+                SetFields(value, members, root);
                 return value;
             }
             return token.ToObject(type);

@@ -155,6 +155,10 @@ namespace UnityEngine
                 return false;
             }
             Resize(ReadInt(data, 16), ReadInt(data, 20));
+            if (data[24] != 8 || data[25] != 6)
+            {
+                return true;
+            }
             MemoryStream idat = new MemoryStream();
             for (int pos = 8; pos + 8 <= data.Length; pos += ReadInt(data, pos) + 12)
             {
@@ -162,10 +166,6 @@ namespace UnityEngine
                 {
                     idat.Write(data, pos + 8, ReadInt(data, pos));
                 }
-            }
-            if (data[24] != 8 || data[25] != 6)
-            {
-                return true;
             }
             MemoryStream raw = new MemoryStream();
             idat.Position = 0;
@@ -248,12 +248,8 @@ namespace UnityEngine
         public static void CaptureScreenshot(string filename)
         {
             string path = Path.Combine(Application.persistentDataPath, filename);
-            string folder = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            Texture2D image = new Texture2D(Math.Max(Screen.width, 1), Math.Max(Screen.height, 1), TextureFormat.RGB24, false);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Texture2D image = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             File.WriteAllBytes(path, image.EncodeToPNG());
         }
     }
