@@ -45,7 +45,7 @@ namespace Host
             EngineHost.Wait(2f);
         }
 
-        /// <summary>One typed command: click, swipe, key, touch, type, wait, show.</summary>
+        /// <summary>One typed command: click, swipe, drag, hold, key, touch, type, wait, show.</summary>
         public static void Run(string line)
         {
             string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -61,6 +61,13 @@ namespace Host
                     break;
                 case "swipe":
                     Swipe(arg);
+                    break;
+                case "drag":
+                    string[] delta = parts[2].Split(' ');
+                    EngineHost.Drag(arg, new Vector2(float.Parse(delta[0]), float.Parse(delta[1])));
+                    break;
+                case "hold":
+                    EngineHost.Hold(arg, float.Parse(parts[2]));
                     break;
                 case "key":
                     EngineHost.PressKey(Enum.Parse<KeyCode>(arg, true));
@@ -84,7 +91,7 @@ namespace Host
                     Console.WriteLine(Show());
                     break;
                 default:
-                    Console.WriteLine("commands: click NAME, swipe up|down|left|right, key KEYCODE, touch X Y, type NAME TEXT, wait SECONDS, show");
+                    Console.WriteLine("commands: click NAME, swipe up|down|left|right, drag NAME DX DY, hold NAME SECONDS, key KEYCODE, touch X Y, type NAME TEXT, wait SECONDS, show");
                     break;
             }
         }

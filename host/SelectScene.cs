@@ -17,6 +17,8 @@ namespace Host
 
         static void BuildSelect()
         {
+            // The UI camera: orthographic, one unit a screen pixel, as the carousel's drags read it.
+            Build.Add<Camera>(Build.Obj("Main Camera"), "m_Orthographic", true, "m_OrthographicSize", Screen.height / 2f);
             Transform canvas = Build.Canvas();
             UIEvents ui = Build.Add<UIEvents>(Build.Obj("UIEvents", canvas));
             GameObject cardManagers = Build.Obj("CardManagers");
@@ -157,8 +159,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The skin menu: the carousel (PharaohLayout over an AlbevoScrollRect, one slot per skin),
-        /// one button per skin that scrolls it there, and the buy / use buttons of the skin shown.
+        /// The skin menu: the carousel (PharaohLayout over an AlbevoScrollRect, one slot per skin,
+        /// 100 pixels of drag apart) and the buy / use buttons of the skin shown.
         /// </summary>
         static void AddSkins(Transform canvas)
         {
@@ -189,15 +191,10 @@ namespace Host
             GameObject carousel = Build.Obj("SkinCarousel", menu.transform);
             var onValueChanged = new Scrollbar.ScrollEvent();
             AlbevoScrollRect scroll = Build.Add<AlbevoScrollRect>(carousel, "maxValue", stop * (skins.Length - 1), "divNum", skins.Length,
-                "overflowRate", 0.2f, "onValueChanged", onValueChanged);
+                "overflowRate", 0.2f, "drag", 3000f, "onValueChanged", onValueChanged);
             PharaohLayout layout = Build.Add<PharaohLayout>(carousel, "scrollRect", scroll, "centerTran", center.transform, "oneDivDis", stop,
                 "pharaohButtonGroup", buttons, "pharaohParentPrefab", slot.transform);
             onValueChanged.AddListener(layout.MoveTo);
-            for (int i = 0; i < skins.Length; i++)
-            {
-                float value = stop * i;
-                Build.Button("Show" + skins[i].name, menu.transform, () => scroll.CurValue = value);
-            }
         }
 
         /// <summary>

@@ -112,7 +112,7 @@ namespace Tests
             Load("Select");
             Do("click OpenSkins");
             Assert.True(Active("SkinInUse"));
-            Do("click ShowGold");
+            Do("drag SkinCarousel 100 0");
             Assert.Contains(TextOf("SkinIntro"), new[] { "黄金法老", "The golden pharaoh" });
             Do("click BuySkin", "wait 1");
             Assert.True(Active("BuySkin"));

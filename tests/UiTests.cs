@@ -102,11 +102,7 @@ namespace Tests
             Assert.Equal(60, Application.targetFrameRate);
             Wait(1.5f);
 
-            LongPressButton right = Find("Right").GetComponent<LongPressButton>();
-            right.OnPointerEnter(null);
-            right.OnPointerDown(null);
-            Wait(0.5f);
-            right.OnPointerUp(null);
+            Do("hold Right 0.5");
             Wait(1.5f);
             Assert.Equal(PlayerStatus.Split, PlayerController.Active.status);
             Assert.Equal("2", TextOf("RollStep"));

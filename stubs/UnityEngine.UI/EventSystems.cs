@@ -47,7 +47,7 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 position { get; }
+        public Vector2 position { get; set; }
 
         // Overlay canvases have no press camera.
         public Camera pressEventCamera { get { return null; } }

@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Nothing is drawn. A GUI.Button answers true once for the label the host clicked
-    /// (EngineHost.Click with a name no active object has), during the frame after the click.
+    /// (EngineHost.Click with a name no active object has), during the frame after the click;
+    /// the label's trailing spaces, which a typed command cannot end in, are not compared.
     /// </summary>
     public class GUI
     {
@@ -34,7 +35,7 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text)
         {
-            if (pendingLabel == null || pendingLabel != text)
+            if (pendingLabel == null || pendingLabel != text.TrimEnd())
             {
                 return false;
             }

@@ -3,9 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>A perspective camera looking along its transform's forward; nothing is rendered.</summary>
+    /// <summary>A perspective (or, set by a scene, orthographic) camera looking along its transform's forward; nothing is rendered.</summary>
     public sealed class Camera : Behaviour
     {
+        private bool m_Orthographic;
+        private float m_OrthographicSize = 5f;
         private float m_FieldOfView = 60f;
         private float m_NearClipPlane = 0.3f;
         private float m_FarClipPlane = 1000f;
@@ -56,10 +58,19 @@ namespace UnityEngine
             set { m_FarClipPlane = value; }
         }
 
-        /// <summary>The world point at position.z units in front of the camera under the screen point.</summary>
+        /// <summary>
+        /// The world point at position.z units in front of the camera under the screen point; an
+        /// orthographic camera shows orthographicSize units from the screen's centre to its top.
+        /// </summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             Transform t = transform;
+            if (m_Orthographic)
+            {
+                float unit = 2f * m_OrthographicSize / Screen.height;
+                Vector3 local = new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, position.z);
+                return t.position + t.rotation * local;
+            }
             return t.position + t.rotation * (ViewDirection(position) * position.z);
         }
 
