@@ -1,5 +1,6 @@
 // Scene parts for sharing, the QA survey, guide pages, colour themes and languages: objects and
 // serialized references only, called from the scene builders.
+using Albevo;
 using cn.sharesdk.unity3d;
 using Dalrero.Generic;
 using Dalrero.RollingPharaoh;
@@ -71,6 +72,7 @@ namespace Host
                 MenuManager.CloseMenu(menu);
                 manager.TryHideButton();
             });
+            Build.Add<EscapeEvent>(close.gameObject);
             Build.Label("QACloseText", close.transform, "X");
         }
 
@@ -95,7 +97,7 @@ namespace Host
                 GameObject page = Build.Obj(type.ToString(), grid.transform, false);
                 Build.Add<LanguageText>(Build.Label(type + "Guide", page.transform).gameObject, "data", new[]
                 {
-                    new LanguageText.TextData(SystemLanguage.Chinese, chinese, 40),
+                    new LanguageText.TextData(SystemLanguage.Chinese, chinese, 40, null, Color.white),
                     new LanguageText.TextData(SystemLanguage.English, english, 32, null, Color.yellow),
                 });
                 pages.Add(page);
@@ -112,9 +114,11 @@ namespace Host
                 new LanguageSimpleImage.ImageData(SystemLanguage.Chinese, Resources.Load<Sprite>("Language/Close_zh")),
                 new LanguageSimpleImage.ImageData(SystemLanguage.English, Resources.Load<Sprite>("Language/Close_en")),
             });
-            Build.Add<GuidePage>(guide, "gridLayoutGroup", Build.Add<GridLayoutGroup>(grid, "m_CellSize", new Vector2(600, 800), "m_Spacing", new Vector2(40, 0)),
+            GuidePage guidePage = Build.Add<GuidePage>(guide, "gridLayoutGroup", Build.Add<GridLayoutGroup>(grid, "m_CellSize", new Vector2(600, 800), "m_Spacing", new Vector2(40, 0)),
                 "needGuideDevices", needGuide, "deviceGuidePages", pages, "hideImage", hide, "guidePanel", panel,
                 "nextPageButton", next, "prePageButton", previous, "closeButton", close);
+            // The back key closes the guide on any page.
+            Build.Add<EscapeEvent>(panel, "onEsc", EventOf(guidePage.CloseMenu), "clickButtonOnEsc", false);
         }
 
         /// <summary>The ColorManager prefab, a button for its next colour, and the map's particles that follow the colour and scale.</summary>

@@ -16,7 +16,7 @@ namespace Host
             Start(args.Length > 0 ? args[0] : "First");
             Print();
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!EngineHost.HasQuit && (line = Console.ReadLine()) != null)
             {
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
                 {
@@ -33,8 +33,13 @@ namespace Host
                 }
                 Print();
             }
-            // The engine writes PlayerPrefs when the game quits.
-            PlayerPrefs.Save();
+            // The end of input quits the game as the player would.
+            if (!EngineHost.HasQuit)
+            {
+                Application.Quit();
+                EngineHost.Step();
+                Print();
+            }
             return 0;
         }
 

@@ -45,7 +45,7 @@ namespace Host
             AddCardBox(canvas, counters);
             AddLeaderboard(canvas);
             AddQuitMenu(canvas);
-            AddBackKeys(canvas, "LevelMenuClose", "StageUnlockClose", "CloseStore", "CloseNoviceGift", "CloseSkins", "CloseFreeCard", "CloseCardBox");
+            AddBackKeys(canvas, "LevelMenuClose", "StageUnlockClose", "CloseStore", "CloseNoviceGift", "CloseSkins", "CloseFreeCard", "CloseCardBox", "LeaderboardClose");
         }
 
         /// <summary>Ten stage buttons, the level menu of the chosen stage and the unlock menu of a locked one.</summary>

@@ -66,9 +66,11 @@ namespace Tests
         public void J2_EachLevelsDevicesLeadItsSolutionToTheGoal(int level)
         {
             Play(level);
-            Moves(System.Text.Encoding.UTF8.GetString(Resources.Load<TextAsset>("PassRoll/" + level).bytes).Trim());
+            string solution = System.Text.Encoding.UTF8.GetString(Resources.Load<TextAsset>("PassRoll/" + level).bytes).Trim();
+            Moves(solution);
             Assert.True(Active("VictoryPanel"), string.Join("\n", Log));
             Assert.Equal(3, UserData.GetBestStar(level));
+            Assert.Contains("\"rollSteps\":\"" + solution + "\"", PlayerPrefs.GetString("BreakMinStepNB_Record"));
         }
 
         [Theory]

@@ -96,7 +96,8 @@ namespace Tests
             Assert.NotNull(EngineHost.Find("FallGuide"));
             Assert.NotNull(EngineHost.Find("NoneGuide"));
             Assert.Null(EngineHost.Find("NormalGuide"));
-            Do("click GuideNext", "wait 0.5", "click GuideClose", "wait 0.5");
+            Do("key Escape", "wait 0.5");
+            Assert.False(Active("GuidePage") || Active("GameMenu"));
             Load("Game");
             Assert.Null(EngineHost.Find("GuidePage"));
             Assert.DoesNotContain(Log, line => line.StartsWith("[Exception]"));
@@ -127,6 +128,7 @@ namespace Tests
             Assert.Equal("Survey", TextOf("QATitle"));
             Do("click LanguageChinese");
             Assert.Equal("问卷", TextOf("QATitle"));
+            Assert.Equal(Color.white, guide.color);
             Assert.Equal("已切换到中文", TextOf("LanguageNote"));
         }
 
@@ -195,6 +197,9 @@ namespace Tests
             Assert.Contains("TalkingData Mission OnBegin 1", Log);
             Assert.Contains("Analytics CustomEvent Level 1 Begin", Log);
             Assert.Contains("Adjust trackEvent rmqufj {}", Log);
+            Application.Quit();
+            Wait(0.1f);
+            Assert.Contains("TalkingData OnEnd", Log);
         }
 
         [Fact]
@@ -237,9 +242,11 @@ namespace Tests
             Load("First");
             Debug.LogError("lost the map");
             Debug.Log("just a note");
+            Debug.LogError("lost the level");
             Wait(0.1f);
             string log = DataSaver.ReadFile(QLog.LogSavePath);
             Assert.Contains("lost the map@", log);
+            Assert.Contains("\nlost the level@", log);
             Assert.DoesNotContain("just a note", log);
         }
     }

@@ -99,6 +99,8 @@ namespace Tests
             Do("click Stage3", "click UnlockByAd", "wait 1.5");
             Assert.False(Active("Stage3Lock"));
             Assert.Matches("^(15:00|14:5\\d)$", TextOf("Stage3Time"));
+            Load("Select");
+            Assert.Matches("^(15:00|14:5\\d)$", TextOf("Stage3Time"));
 
             BigStageUnlockCard.Instance.CardNum = 0;
             Do("click Stage4", "click UseUnlockCard");
@@ -248,6 +250,11 @@ namespace Tests
             WinLevel();
             Assert.False(Active("CardReward"));
             Assert.Equal(11, Cards(CardType.Hint));
+
+            // A reward left through Home is granted when the next scene loads.
+            UserData.SetPassData(2, 3, 6, 1000);
+            Do("click Home", "wait 1");
+            Assert.Equal(12, Cards(CardType.Hint));
         }
 
         [Fact]

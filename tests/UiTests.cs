@@ -20,7 +20,7 @@ namespace Tests
         public void J24_MenusPopOpenBlurAndCloseOnEscape()
         {
             Play(1);
-            Do("key Escape");
+            Do("key Escape", "wait 0.5", "key Escape");
             GameObject menu = Find("GameMenu");
             Assert.InRange(menu.transform.localScale.x, 0.01f, 0.99f);
             menu.SendMessage("Draw");
@@ -49,6 +49,8 @@ namespace Tests
         public void J24_QuitMenuOnTheBackKeyAndItsButtons()
         {
             Load("Select");
+            Do("click Leaderboard", "wait 0.5", "key Escape", "wait 0.5");
+            Assert.False(Active("LeaderboardClose"));
             Do("key Escape", "wait 0.5", "key Escape");
             Assert.Equal("Quit the game?", TextOf("QuitTitle"));
             Do("click Review", "click QuitYes");
@@ -113,7 +115,7 @@ namespace Tests
             Assert.NotEqual(half, PlayerController.Active.transform.position);
             Assert.Equal(PlayerController.Active.transform.position.x, tag.position.x);
 
-            Do("key Escape", "click Help");
+            Do("key Escape", "wait 0.5", "key Escape", "click Help");
             Assert.Null(Find("PreLabel"));
             Do("click NextPage", "wait 0.5", "click NextPage", "wait 0.5");
             Assert.Null(Find("NextLabel"));
@@ -145,7 +147,7 @@ namespace Tests
         public void ControllersOfOneGroupKeepOneActiveAndTheCounterCountsRequests()
         {
             Play(1);
-            Do("key Escape", "wait 0.5", "click Help");
+            Do("key Escape", "wait 0.5", "key Escape", "wait 0.5", "click Help");
             Assert.Null(Find("GameMenu"));
             Assert.NotNull(Find("HelpMenu"));
 

@@ -22,12 +22,12 @@ namespace Dalrero.RollingPharaoh
 		[SerializeField]
 		GameObject stageUnlockMenu;
 		string KeyName { get { return "timeOnUseCard" + stageIndex; } }
+		string LastTimeKeyName { get { return "unlockLastTime" + stageIndex; } }
 		int timeOnUseCard;
+		int unlockLastTime = CardLastTime;
 		bool hasUseCard {
 			get {
-				// Both unlock types share one stored timestamp, but this checks the hour-long card
-				// window.
-				return (Albevo.TimeShower.GetTimestamp () - timeOnUseCard < CardLastTime);
+				return (Albevo.TimeShower.GetTimestamp () - timeOnUseCard < unlockLastTime);
 			}
 		}
 		public bool CanOpen { 
@@ -57,7 +57,7 @@ namespace Dalrero.RollingPharaoh
 			else if (hasUseCard) {
 				Unlock ();
 				// Restores the countdown after a reload.
-				TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, CardLastTime, () => { Lock (); });
+				TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, unlockLastTime, () => { Lock (); });
 			}
 			else {				
 				Lock ();
@@ -67,6 +67,7 @@ namespace Dalrero.RollingPharaoh
 		void SaveData()
 		{
 			PlayerPrefs.SetInt (KeyName, timeOnUseCard);
+			PlayerPrefs.SetInt (LastTimeKeyName, unlockLastTime);
 			PlayerPrefs.Save ();
 		}			
 
@@ -74,6 +75,7 @@ namespace Dalrero.RollingPharaoh
 		{
 			if (PlayerPrefs.HasKey (KeyName)) {
 				timeOnUseCard = PlayerPrefs.GetInt (KeyName);
+				unlockLastTime = PlayerPrefs.GetInt (LastTimeKeyName, CardLastTime);
 			} else {
 				// With no stored key, 0 is written, which reads as long expired.
 				SaveData ();
@@ -85,6 +87,7 @@ namespace Dalrero.RollingPharaoh
 			Unlock ();
 			MenuManager.CloseMenu(stageUnlockMenu);
 			timeOnUseCard = Albevo.TimeShower.GetTimestamp ();
+			unlockLastTime = CardLastTime;
 			TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, CardLastTime, () => {
 				Lock ();
 			});
@@ -96,6 +99,7 @@ namespace Dalrero.RollingPharaoh
 			Unlock ();
 			MenuManager.CloseMenu(stageUnlockMenu);
 			timeOnUseCard = TimeShower.GetTimestamp ();
+			unlockLastTime = AdLastTime;
 			TimeShower.AddTimeShowerTo (unlockTimeText, timeOnUseCard, AdLastTime, () => {
 				Lock ();
 			});

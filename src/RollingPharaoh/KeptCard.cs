@@ -32,11 +32,13 @@ namespace Dalrero.RollingPharaoh
         protected override void Awake()
         {
             // A second copy (from a scene loaded later) removes itself before it loads or
-            // grants anything.
+            // grants anything; the kept card grants what stars still owe, as the scene's card
+            // would at its start.
             if (instance != null && instance != this)
             {
                 enabled = false;
                 Destroy(this);
+                instance.SetStarReward(true);
                 return;
             }
             instance = (T)this;

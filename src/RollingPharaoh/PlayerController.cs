@@ -595,15 +595,26 @@ namespace Dalrero.RollingPharaoh
         }
 
         /// <summary>
-        /// The player's rolls kept now, one letter each (U, D, L, R).
+        /// The player's rolls kept now, one letter each (U, D, L, R), and S where the rolling half
+        /// of a split block changes, as PassRoll text has it.
         /// </summary>
         private string GetRollRecord()
         {
             StringBuilder record = new StringBuilder();
+            PlayerRoll controlled = wholePlayer;
             foreach (Move move in moves)
             {
-                if (move.type == MoveType.Roll)
+                if (move.type == MoveType.Split || move.type == MoveType.Combine)
                 {
+                    controlled = move.type == MoveType.Split ? splitOne0 : wholePlayer;
+                }
+                else if (move.type == MoveType.Roll)
+                {
+                    if (move.roll != controlled)
+                    {
+                        record.Append('S');
+                        controlled = move.roll;
+                    }
                     record.Append(move.direction.ToString()[0]);
                 }
             }

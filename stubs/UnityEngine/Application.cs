@@ -45,9 +45,11 @@ namespace UnityEngine
             Debug.Log("Application.OpenURL: " + url);
         }
 
+        /// <summary>The game ends at the end of this frame: PlayerPrefs are written and every object is destroyed.</summary>
         public static void Quit()
         {
             Debug.Log("Application.Quit");
+            EngineCore.quitRequested = true;
         }
 
         // A handler that logs does not raise the event again, as in Unity.

@@ -40,6 +40,8 @@ namespace UnityEngine
 
         internal static void Write(LogType type, string message, string stackTrace)
         {
+            // Unity's stack traces end with a newline.
+            stackTrace = stackTrace.Length > 0 ? stackTrace + "\n" : stackTrace;
             string line = type == LogType.Log ? message : "[" + type + "] " + message;
             lock (lines)
             {
@@ -50,7 +52,7 @@ namespace UnityEngine
                 Console.WriteLine(line);
                 if (type == LogType.Exception)
                 {
-                    Console.Error.WriteLine(stackTrace);
+                    Console.Error.Write(stackTrace);
                 }
             }
             Application.RaiseLog(message, stackTrace, type);

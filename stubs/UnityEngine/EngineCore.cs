@@ -23,6 +23,9 @@ namespace UnityEngine
         private static (string name, int index, Action build)? pendingScene;
 
         internal static int frame;
+        // Application.Quit asks; the game ends at the end of that frame.
+        internal static bool quitRequested;
+        internal static bool hasQuit;
         // While above zero (a scene builder or an Instantiate copy runs), Awake and OnEnable wait.
         private static int suspended;
         // While above zero (a scene builder runs), UnityEvent listeners count as stored in the scene.
@@ -374,6 +377,15 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             DestroyDue();
+            if (quitRequested)
+            {
+                // As the player quits: PlayerPrefs are written and every object is destroyed.
+                quitRequested = false;
+                hasQuit = true;
+                pendingScene = null;
+                PlayerPrefs.Save();
+                DestroyRoots(true);
+            }
             if (pendingScene.HasValue)
             {
                 var scene = pendingScene.Value;
@@ -569,6 +581,8 @@ namespace UnityEngine
             activeScene = -1;
             pendingScene = null;
             frame = 0;
+            quitRequested = false;
+            hasQuit = false;
             suspended = 0;
             building = 0;
             Time.s_Time = 0;

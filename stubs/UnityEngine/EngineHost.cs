@@ -19,6 +19,12 @@ namespace UnityEngine
         /// <summary>Raised by Reset, after every object is gone: stand-ins clear their state.</summary>
         internal static event Action Resetting;
 
+        /// <summary>Whether the game has quit (Application.Quit, then the end of that frame).</summary>
+        public static bool HasQuit
+        {
+            get { return EngineCore.hasQuit; }
+        }
+
         /// <summary>Whether Debug lines are also written to the console as they come (default true).</summary>
         public static bool EchoLog { get; set; } = true;
 

@@ -44,9 +44,9 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static int GetInt(string key)
+        public static int GetInt(string key, int defaultValue = 0)
         {
-            return Values.TryGetValue(key, out object v) && v is int i ? i : 0;
+            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
         public static void SetInt(string key, int value)
