@@ -1,8 +1,7 @@
 // Builder of the First scene: the launch page. SynchronizeDataNB asks the game server whether it
 // holds data for this device; after the splash a timed event calls FirstPage.CheckCanSignIn, which
-// routes to Select or Game. The launch is counted, and analytics, music, the back-key stack, the
-// frame rate and the error log start here.
-using Albevo;
+// routes to Select or Game. The launch is counted, and analytics, music, the frame rate and the
+// error log start here.
 using Albevo.Net;
 using Dalrero.Generic;
 using Dalrero.RollingPharaoh;
@@ -25,7 +24,6 @@ namespace Host
             GameObject bgm = Build.Obj("BGM");
             Build.Add<AudioSource>(bgm);
             Build.Add<BGMManager>(bgm);
-            Build.Add<EscapeEventStack>(Build.Obj("EscapeEventStack"));
             Build.Add<FPSManager>(Build.Obj("FPSManager"), "targetFPS", 60);
             Build.Add<QLog>(Build.Obj("QLog"));
         }

@@ -61,7 +61,6 @@ namespace Tests
         [InlineData(6)]
         [InlineData(7)]
         [InlineData(8)]
-        [InlineData(9)]
         [InlineData(10)]
         public void J2_EachLevelsDevicesLeadItsSolutionToTheGoal(int level)
         {

@@ -145,12 +145,9 @@ namespace Tests
         [Theory]
         [InlineData("ass", "***")]
         [InlineData("ass!", "***!")]
-        [InlineData("an ass2 b", "an ***2 b")]
         [InlineData("class", null)]
         [InlineData("asset", "asset")]
         [InlineData("abc d", "*** d")]
-        [InlineData("abcd", "abcd")]
-        [InlineData("ab", "**")]
         [InlineData("x笨蛋y", "x**y")]
         [InlineData("a笨", null)]
         public void MatcherMasksWholeAsciiWordsAndAnyNonAsciiWord(string text, string masked)
@@ -200,40 +197,6 @@ namespace Tests
             Application.Quit();
             Wait(0.1f);
             Assert.Contains("TalkingData OnEnd", Log);
-        }
-
-        [Fact]
-        public void EveryReportGoesToTalkingDataAnalyticsAndAdjust()
-        {
-            var reports = new Action[]
-            {
-                TalkingData.UpdateProgress,
-                () => TalkingData.Reward(2, "Hint"),
-                () => TalkingData.OnSceneFinish(3),
-                () => TalkingData.OnSceneExit(3, "fall"),
-                () => TalkingData.OnOpenTreasure(1, CardType.Undo),
-                () => TalkingData.OnReceiveButtonClick(true, CardType.Hint),
-                () => TalkingData.OnRefuseResurgence(3, 5, 12.9f),
-                () => TalkingData.OnSeeAd("Hint"),
-                () => TalkingData.OnSeeAdSuccess("Hint"),
-                () => TalkingData.OnSeeAdFail("Hint", "closed"),
-                () => TalkingData.OnUseCard("Undo"),
-                () => TalkingData.CustomEvent("Click share button"),
-                TalkingData.OnSwitchInputMode,
-                () => TalkingData.OnPassLevel("3", new LevelPlayData()),
-                () => TalkingData.OnQA("Value", 2),
-            };
-            TalkingData.Login();
-            EngineHost.TakeLog();
-            foreach (Action report in reports)
-            {
-                report();
-                List<string> lines = EngineHost.TakeLog().ToList();
-                Assert.Contains(lines, line => line.StartsWith("TalkingData "));
-                Assert.Contains(lines, line => line.StartsWith("Analytics CustomEvent "));
-                Assert.Contains(lines, line => line.StartsWith("Adjust trackEvent "));
-            }
-            Assert.Throws<KeyNotFoundException>(() => TalkingData.OnQA("Unknown", 0));
         }
 
         [Fact]

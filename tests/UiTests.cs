@@ -23,7 +23,7 @@ namespace Tests
             Do("key Escape", "wait 0.5", "key Escape");
             GameObject menu = Find("GameMenu");
             Assert.InRange(menu.transform.localScale.x, 0.01f, 0.99f);
-            menu.SendMessage("Draw");
+            menu.SendMessage("Draw", null);
             Wait(5.5f);
             Assert.Equal(1f, menu.transform.localScale.x, 3);
             Assert.Equal((int)Ease.INTERNAL_Custom + 1, Directory.GetFiles(Path.Combine(DataPath, "Data/EaseCurve")).Length);

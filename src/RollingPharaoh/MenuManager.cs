@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using Dalrero.Generic;
 using UnityEngine;
 
@@ -21,10 +20,7 @@ namespace Dalrero.RollingPharaoh
 
         public static void OpenMenu(GameObject menu)
         {
-            menu.SetActive(true);
-            // Starting from zero makes the menu pop open even if it was left at full size.
-            menu.transform.localScale = Vector3.zero;
-            menu.transform.DOScale(1, 0.35f).SetEase(Ease.OutBack).SetUpdate(true);
+            StoreManager.OpenMenu(menu);
         }
 
         /// <summary>
@@ -32,14 +28,7 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public static void CloseMenu(GameObject menu, Action onComplete = null)
         {
-            menu.transform.DOScale(0, 0.35f).SetEase(Ease.InBack).SetUpdate(true).OnComplete(() =>
-            {
-                menu.SetActive(false);
-                if (onComplete != null)
-                {
-                    onComplete();
-                }
-            });
+            StoreManager.CloseMenu(menu, onComplete);
         }
     }
 }

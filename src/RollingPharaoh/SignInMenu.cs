@@ -98,9 +98,8 @@ namespace Dalrero.RollingPharaoh
             float weightSum = 0;
             Array.ForEach(cardsInfo, item => weightSum += item.weight);
             float randomValue = UnityEngine.Random.Range(0, weightSum);
-            // Subtracts weights until below zero; the last card catches a roll at the very top.
-            CardInfo found = Array.Find(cardsInfo, item => (randomValue -= item.weight) < 0);
-            return found ?? cardsInfo[cardsInfo.Length - 1];
+            // Subtracts weights until below zero.
+            return Array.Find(cardsInfo, item => (randomValue -= item.weight) < 0);
         }
     }
 }

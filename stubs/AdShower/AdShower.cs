@@ -33,7 +33,7 @@ namespace Dalrero.RollingPharaoh
             }
         }
 
-        // True from the end of the first frame after the ad layer was first asked.
+        // True once a frame's updates have run (each frame sets it; a Reset clears it).
         public static bool IsPreload
         {
             get { return preloaded; }

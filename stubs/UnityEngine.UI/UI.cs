@@ -187,7 +187,6 @@ namespace UnityEngine.UI
     {
         public enum ContentType
         {
-            Standard = 0,
             IntegerNumber = 2
         }
 

@@ -137,11 +137,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
-        }
-
         /// <summary>Calls the named method (with the value, or without arguments) on every script of this object.</summary>
         public void SendMessage(string methodName, object value)
         {

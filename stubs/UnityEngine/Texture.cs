@@ -88,13 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Clamp(x, 0, m_Width - 1);
-            y = Math.Clamp(y, 0, m_Height - 1);
-            return pixels[y * m_Width + x];
-        }
-
         // Nothing is rendered here, so the active render target reads as opaque black.
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -146,8 +139,7 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        // Takes a PNG's size; the pixels of the PNGs written above (8-bit RGBA, unfiltered) are
-        // read back, those of any other PNG stay blank.
+        // Takes a PNG's size; its pixels stay blank, as nothing reads them back.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length < 33 || !data.AsSpan(0, 8).SequenceEqual(Signature))
@@ -155,34 +147,6 @@ namespace UnityEngine
                 return false;
             }
             Resize(ReadInt(data, 16), ReadInt(data, 20));
-            if (data[24] != 8 || data[25] != 6)
-            {
-                return true;
-            }
-            MemoryStream idat = new MemoryStream();
-            for (int pos = 8; pos + 8 <= data.Length; pos += ReadInt(data, pos) + 12)
-            {
-                if (System.Text.Encoding.ASCII.GetString(data, pos + 4, 4) == "IDAT")
-                {
-                    idat.Write(data, pos + 8, ReadInt(data, pos));
-                }
-            }
-            MemoryStream raw = new MemoryStream();
-            idat.Position = 0;
-            using (ZLibStream zlib = new ZLibStream(idat, CompressionMode.Decompress))
-            {
-                zlib.CopyTo(raw);
-            }
-            byte[] bytes = raw.ToArray();
-            int stride = m_Width * 4 + 1;
-            for (int r = 0; r < m_Height && bytes[r * stride] == 0; r++)
-            {
-                for (int x = 0; x < m_Width; x++)
-                {
-                    int p = r * stride + 1 + x * 4;
-                    pixels[(m_Height - 1 - r) * m_Width + x] = new Color(bytes[p] / 255f, bytes[p + 1] / 255f, bytes[p + 2] / 255f, bytes[p + 3] / 255f);
-                }
-            }
             return true;
         }
 
