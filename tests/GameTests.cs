@@ -69,7 +69,7 @@ namespace Tests
             Moves(solution);
             Assert.True(Active("VictoryPanel"), string.Join("\n", Log));
             Assert.Equal(3, UserData.GetBestStar(level));
-            Assert.Contains("\"rollSteps\":\"" + solution + "\"", PlayerPrefs.GetString("BreakMinStepNB_Record"));
+            Assert.Contains("\"rollSteps\":\"" + solution + "\"", PlayerPrefs.GetString(ServerTests.RecordKey));
         }
 
         [Theory]

@@ -75,7 +75,7 @@ namespace Tests
 
     public class ServerTests : EngineTest, IClassFixture<StandInServers>
     {
-        const string RecordKey = "BreakMinStepNB_Record";
+        internal const string RecordKey = "BreakMinStepNB_Record";
         readonly StandInServers servers;
 
         public ServerTests(StandInServers servers)

@@ -604,9 +604,13 @@ namespace Dalrero.RollingPharaoh
             PlayerRoll controlled = wholePlayer;
             foreach (Move move in moves)
             {
-                if (move.type == MoveType.Split || move.type == MoveType.Combine)
+                if (move.type == MoveType.Split)
                 {
-                    controlled = move.type == MoveType.Split ? splitOne0 : wholePlayer;
+                    controlled = splitOne0;
+                }
+                else if (move.type == MoveType.Combine)
+                {
+                    controlled = wholePlayer;
                 }
                 else if (move.type == MoveType.Roll)
                 {

@@ -8,13 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a, t =>
-            {
-                Color color = target.color;
-                color.a = from + (endValue - from) * t;
-                target.color = color;
-            });
+            return ShortcutExtensions.Fade(target, () => target.color, color => target.color = color, endValue, duration);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)

@@ -39,12 +39,18 @@ namespace DG.Tweening
         // Changes the alpha of the material's colour.
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
+        }
+
+        // Tweens the alpha of a colour read by get and written by set (Material, Image).
+        internal static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
             float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a, t =>
+            return new Tweener(target, duration, () => from = get().a, t =>
             {
-                Color color = target.color;
+                Color color = get();
                 color.a = from + (endValue - from) * t;
-                target.color = color;
+                set(color);
             });
         }
     }

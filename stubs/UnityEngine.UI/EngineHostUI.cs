@@ -23,12 +23,7 @@ namespace UnityEngine
                 GUI.pendingLabel = name;
                 return false;
             }
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
-            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-            Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-            Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-            Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
+            Press(target, 0f, true);
             return true;
         }
 
@@ -38,12 +33,21 @@ namespace UnityEngine
         /// </summary>
         public static void Hold(string name, float seconds)
         {
-            GameObject target = FindOrThrow(name);
+            Press(FindOrThrow(name), seconds, false);
+        }
+
+        // Pointer enter and down, the frames of those seconds, up, the click if asked, and exit.
+        private static void Press(GameObject target, float seconds, bool click)
+        {
             PointerEventData data = new PointerEventData(EventSystem.current);
             Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             Wait(seconds);
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+            if (click)
+            {
+                Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+            }
             Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
         }
 
