@@ -211,6 +211,7 @@ namespace Tests
             Assert.Contains("lost the map@", log);
             Assert.Contains("\nlost the level@", log);
             Assert.DoesNotContain("just a note", log);
+            Assert.DoesNotContain("Log", Log);
         }
     }
 }

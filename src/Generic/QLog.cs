@@ -50,10 +50,6 @@ namespace Dalrero.Generic
                     threadedLogs.Enqueue(data);
                 }
             }
-            else
-            {
-                Debug.Log(type);
-            }
         }
         /// <summary>
         /// 创建一个QLog对象

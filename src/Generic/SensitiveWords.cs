@@ -146,7 +146,8 @@ namespace Dalrero.Generic
 				rstIndex++;
 			}
 
-			// Text ended with a full match pending; rewind to its start and mask it.
+			// Text ended with a full match pending; rewind to its start, mask it and keep the bytes
+			// that followed it.
 			if (cacheWords != null)
 			{
 				replaced = true;
@@ -156,6 +157,10 @@ namespace Dalrero.Generic
 				int symbolsCount = CountSymbols(cacheWords);
 				ReplaceBytes(rstBytes, rstIndex, targetTag, tagIndex, symbolsCount);
 				rstIndex += symbolsCount;
+				for (int j = cacheLen; j < words.Count; j++)
+				{
+					rstBytes[rstIndex++] = words[j];
+				}
 			}
 
 			if (replaced)

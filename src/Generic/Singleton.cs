@@ -61,7 +61,10 @@ namespace Dalrero.Generic
         }
         protected virtual void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+            {
+                instance = null;
+            }
         }
     }
 }
