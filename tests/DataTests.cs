@@ -17,13 +17,17 @@ namespace Tests
             Assert.Equal(new[] { "one", "two" }, DataSaver.ReadLines("Data/Notes/a.txt"));
             Assert.True(DataSaver.CopyFile("Data/Notes/a.txt", "Data/Notes/b.txt"));
             Assert.Equal(new[] { "a.txt", "b.txt" }, DataSaver.GetFileNamesInDirectory("Data/Notes/").OrderBy(n => n));
-            DataSaver.DeleteDirectory("Data/Notes/");
-            Assert.Empty(DataSaver.GetFileNamesInDirectory("Data/Notes/"));
-            Assert.Null(DataSaver.ReadFile("Data/Notes/a.txt"));
+            DataSaver.CreateFile("Data/Notes/Old/c.txt");
+            DataSaver.DeleteDirectory("Data/Notes");
+            Assert.False(DataSaver.ExistsDirectory("Data/Notes"));
 
             var data = new TransformData(new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0));
             DataSaver.SaveData(data, "Data/Bin/t.dat");
             Assert.Equal(new Vector3(1, 2, 3), DataSaver.LoadData<TransformData>("Data/Bin/t.dat").positon);
+            Assert.Equal(DataSaver.ReadBytes("Data/Bin/t.dat"), DataSaver.ToBytes(data));
+            // A save file holding anything but the game's data is not read.
+            DataSaver.SaveData(new Version(1, 2), "Data/Bin/v.dat");
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => DataSaver.LoadData("Data/Bin/v.dat"));
             DataSaver.EncryptSave(data, "Data/Secret/t.sav");
             Assert.DoesNotContain("positon", DataSaver.ReadFile("Data/Secret/t.sav"));
             Assert.Equal(90f, DataSaver.DecryptLoad<TransformData>("Data/Secret/t.sav").eulerAngle.y, 3);

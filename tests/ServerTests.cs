@@ -2,6 +2,7 @@
 // free loopback port (SMTP on 25, where MailSender's SmtpClient connects), and the NetData
 // envelope's status branches.
 using System.Diagnostics;
+using System.Security.Cryptography.X509Certificates;
 using Albevo;
 using Albevo.Net;
 using Dalrero.RollingPharaoh;
@@ -19,6 +20,8 @@ namespace Tests
         public readonly string Hosts;
         public readonly string Url;
         readonly Process process;
+        readonly X509Store trusted = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+        readonly X509Certificate2 smtpCertificate;
 
         public StandInServers()
         {
@@ -45,6 +48,10 @@ namespace Tests
             process.StandardOutput.ReadLine();
             process.StandardOutput.ReadLine();
             process.StandardOutput.ReadToEndAsync();
+            // MailSender checks the SMTP sink's certificate: trusted for this run only.
+            smtpCertificate = X509CertificateLoader.LoadCertificateFromFile(Path.Combine(MailDir, "smtp.crt"));
+            trusted.Open(OpenFlags.ReadWrite);
+            trusted.Add(smtpCertificate);
             Url = "http://127.0.0.1:" + port + "/";
             Hosts = "game.example=127.0.0.1:" + port + ",records.example=127.0.0.1:" + port;
             Environment.SetEnvironmentVariable("PHARAOH_WWW_HOSTS", Hosts);
@@ -67,6 +74,8 @@ namespace Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("PHARAOH_WWW_HOSTS", null);
+            trusted.Remove(smtpCertificate);
+            trusted.Dispose();
             process.Kill();
             process.WaitForExit();
             Directory.Delete(MailDir, true);
@@ -131,7 +140,7 @@ namespace Tests
             {
                 rows.Add(Texts(row));
             }
-            string mark = "<color=0xffffffff>{0}</color>";
+            string mark = "<color=#ffffffff>{0}</color>";
             Assert.Equal(new[] { "1 Alice 10 40", string.Format("{0} {1} {2} {3}", string.Format(mark, 2),
                 string.Format(mark, "127.0.0.1"), string.Format(mark, 3), string.Format(mark, 4)), "3 Zed 1 2" }, rows);
             Assert.StartsWith("2 ", Texts(EngineHost.Find("UserRankItem").transform));
@@ -152,11 +161,14 @@ namespace Tests
             Do("click Restart", "wait 2", "swipe down");
             Assert.Contains("新记录寄送失败!", Log);
             Assert.Contains("\"step\":1,\"rollSteps\":\"D\"", PlayerPrefs.GetString(RecordKey));
+            // A best won while the death's record waits is queued beside it.
+            Do("wait 2", "click Refuse", "wait 2", "swipe up", "swipe right", "swipe right", "swipe down");
+            Assert.Contains("\"step\":4,\"rollSteps\":\"URRD\"", PlayerPrefs.GetString(RecordKey));
 
             Environment.SetEnvironmentVariable("PHARAOH_WWW_HOSTS", servers.Hosts);
             Load("Game");
             Assert.False(PlayerPrefs.HasKey(RecordKey));
-            Assert.Contains("\"step\":1,\"rollSteps\":\"D\"}]", servers.Records());
+            Assert.Contains("\"step\":1,\"rollSteps\":\"D\"},{\"level\":1,\"step\":4,\"rollSteps\":\"URRD\"}]", servers.Records());
         }
 
         [Fact]
@@ -167,7 +179,7 @@ namespace Tests
             File.WriteAllText(affix, "URRD");
 
             Assert.True(MailSender.SendMail("127.0.0.1", affix, "game@example.com", "pwd", "dev@example.com", "Play log", "<b>level 1</b>"));
-            string mail = File.ReadAllText(Directory.GetFiles(servers.MailDir).Single());
+            string mail = File.ReadAllText(Directory.GetFiles(servers.MailDir, "*.eml").Single());
             Assert.Contains("Subject: Play log", mail);
             Assert.Contains("name=level.txt", mail);
             Assert.Contains(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("URRD")), mail);

@@ -128,7 +128,7 @@ namespace Albevo
         public static bool CheckAndCreateDirectory(string filePath)
         {
             string dirPath = GetDirectoryPath(filePath);
-            if (ExistsDirectory(filePath))
+            if (ExistsDirectory(dirPath))
             {
                 return true;
             }
@@ -157,15 +157,10 @@ namespace Albevo
         /// <param name="dirPath">目录路径</param>
         public static void DeleteDirectory(string dirPath)
         {
-            string sourceDirPath = dirPath;
             dirPath = GetCrossPlatformPath(dirPath);
             if (Directory.Exists(dirPath))
             {
-                var files = GetFileNamesInDirectory(sourceDirPath);
-                foreach (var fileName in files)
-                {
-                    DeleteFile(sourceDirPath + fileName);
-                }
+                Directory.Delete(dirPath, true);
             }
         }
         public static bool ExistsDirectory(string dirPath)
@@ -270,14 +265,14 @@ namespace Albevo
             IFormatter formatter = new BinaryFormatter();
             MemoryStream stream = new MemoryStream();
             formatter.Serialize(stream, data);
-            byte[] bytes = stream.GetBuffer();
+            byte[] bytes = stream.ToArray();
             stream.Close();
             return bytes;
         }
         public static object FromBytes(byte[] bytes)
         {
             MemoryStream stream = new MemoryStream(bytes);
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new GameTypesBinder() };
             var obj = formatter.Deserialize(stream);
             stream.Close();
             return obj;
@@ -286,7 +281,7 @@ namespace Albevo
         {
             CheckAndCreateDirectory(filePath);
             filePath = GetCrossPlatformPath(filePath);
-            FileStream stream = new FileStream(filePath, FileMode.Create);
+            using FileStream stream = new FileStream(filePath, FileMode.Create);
             IFormatter formatter = new BinaryFormatter();
             formatter.Serialize(stream, data);
             stream.Close();
@@ -305,12 +300,29 @@ namespace Albevo
         public static object LoadData(string filePath)
         {
             filePath = GetCrossPlatformPath(filePath);
-            FileStream stream = new FileStream(filePath, FileMode.Open);
+            using FileStream stream = new FileStream(filePath, FileMode.Open);
             object data = null;
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new GameTypesBinder() };
             data = formatter.Deserialize(stream);
             stream.Close();
             return data;
+        }
+
+        /// <summary>
+        /// Lets the binary reader make only the game's and the engine's types and plain values, so
+        /// a changed save file can make no other object.
+        /// </summary>
+        class GameTypesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, true);
+                if (type.Assembly == typeof(DataSaver).Assembly || type.Assembly == typeof(Vector3).Assembly || type.IsPrimitive || type == typeof(string))
+                {
+                    return type;
+                }
+                throw new SerializationException("Not a type of the game's data: " + type);
+            }
         }
         #endregion
 
@@ -368,6 +380,10 @@ namespace Albevo
         public static Texture2D LoadTexture2D(string path)
         {
             var bytes = ReadBytes(path);
+            if (bytes == null)
+            {
+                return null;
+            }
             Texture2D t2d = new Texture2D(2, 2);
             t2d.LoadImage(bytes);
             return t2d;
@@ -447,7 +463,7 @@ namespace Albevo
                 var value = dic[key];
                 if (value is System.Collections.IDictionary)
                 {
-                    strB.AppendFormat(pairFormat, key, GetDictionaryString(value as System.Collections.IDictionary));
+                    strB.AppendFormat(pairFormat, key, GetDictionaryString(value as System.Collections.IDictionary, pairFormat));
                 }
                 else
                 {
@@ -494,7 +510,7 @@ namespace Albevo
         public static string GetLastSubString(this string str, char divChar)
         {
             int index = str.LastIndexOf(divChar);
-            return index > 0 ? str.Substring(index + 1) : str;
+            return index >= 0 ? str.Substring(index + 1) : str;
         }
         /// <summary>
         /// 创建一个组件对象

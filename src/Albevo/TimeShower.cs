@@ -110,7 +110,7 @@ namespace Albevo {
                 timeShower.lastTime = lastTime;
             }
             //Reset
-            targetText.text = TimeShower.GetTimeString(lastTime - (TimeShower.GetTimestamp() - startTime));
+            targetText.text = TimeShower.GetTimeString(Mathf.Max(0, lastTime - (TimeShower.GetTimestamp() - startTime)));
 
             return timeShower;
         }

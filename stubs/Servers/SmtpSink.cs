@@ -2,7 +2,10 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,6 +16,7 @@ namespace Servers
     {
         readonly TcpListener listener;
         readonly string mailDir;
+        readonly X509Certificate2 certificate;
         int mailCount;
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
@@ -21,6 +25,13 @@ namespace Servers
         {
             this.mailDir = mailDir;
             Directory.CreateDirectory(mailDir);
+            // A self-signed certificate for 127.0.0.1, made anew each start; a client trusts smtp.crt.
+            var request = new CertificateRequest("CN=127.0.0.1", RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            request.CertificateExtensions.Add(names.Build());
+            certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+            File.WriteAllText(Path.Combine(mailDir, "smtp.crt"), certificate.ExportCertificatePem());
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
         }
@@ -35,8 +46,8 @@ namespace Servers
         }
 
         /// <summary>
-        /// One session: any credentials are accepted; DATA ends at a lone "." and is written out
-        /// with dot-stuffing undone.
+        /// One session: nothing but EHLO and QUIT before STARTTLS, then any credentials are
+        /// accepted; DATA ends at a lone "." and is written out with dot-stuffing undone.
         /// </summary>
         void Serve(TcpClient client)
         {
@@ -44,18 +55,36 @@ namespace Servers
             {
                 try
                 {
-                    var reader = new StreamReader(client.GetStream(), Encoding.Latin1);
-                    var writer = new StreamWriter(client.GetStream(), Encoding.Latin1) { NewLine = "\r\n", AutoFlush = true };
+                    Stream stream = client.GetStream();
+                    var reader = new StreamReader(stream, Encoding.Latin1);
+                    var writer = new StreamWriter(stream, Encoding.Latin1) { NewLine = "\r\n", AutoFlush = true };
                     writer.WriteLine("220 127.0.0.1 stand-in SMTP ready");
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
                         string command = line.Split(' ')[0].ToUpperInvariant();
+                        if (!(stream is SslStream) && command != "EHLO" && command != "STARTTLS" && command != "QUIT")
+                        {
+                            writer.WriteLine("530 5.7.0 Must issue a STARTTLS command first");
+                            continue;
+                        }
                         switch (command)
                         {
                             case "EHLO":
                                 writer.WriteLine("250-127.0.0.1");
+                                if (!(stream is SslStream))
+                                {
+                                    writer.WriteLine("250-STARTTLS");
+                                }
                                 writer.WriteLine("250 AUTH LOGIN PLAIN");
+                                break;
+                            case "STARTTLS":
+                                writer.WriteLine("220 Ready to start TLS");
+                                var tls = new SslStream(stream);
+                                tls.AuthenticateAsServer(certificate);
+                                stream = tls;
+                                reader = new StreamReader(stream, Encoding.Latin1);
+                                writer = new StreamWriter(stream, Encoding.Latin1) { NewLine = "\r\n", AutoFlush = true };
                                 break;
                             case "AUTH":
                                 string[] parts = line.Split(' ');

@@ -84,7 +84,8 @@ namespace Albevo.Net
             }
             else
             {
-                MinStepBreakRecord foundRecord = oldRecords.Find(item => item.level == level);
+                // Play-process records of the level hold 0 or 1 in step; a best takes at least two rolls.
+                MinStepBreakRecord foundRecord = oldRecords.Find(item => item.level == level && item.step > 1);
                 if (foundRecord == null)
                 {
                     oldRecords.Add(new MinStepBreakRecord(level, newMinStep, minStepString));

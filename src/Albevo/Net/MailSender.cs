@@ -14,17 +14,16 @@ namespace Albevo.Net
 
         public static bool SendMail(string smtp, string affix, string from, string pwd, string to, string title, string body)
         {
-            SmtpClient client = null;
-            client = new SmtpClient();
+            using SmtpClient client = new SmtpClient();
             client.Host = smtp;
+            client.EnableSsl = true;
             client.UseDefaultCredentials = false;
             NetworkCredential NDT = new NetworkCredential(from, pwd);
             // The credential is set through ICredentialsByHost, and the sender address doubles as
             // the login user name.
             client.Credentials = NDT as ICredentialsByHost;
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
-            MailMessage msg = null;
-            msg = new MailMessage(from, to);
+            using MailMessage msg = new MailMessage(from, to);
             msg.Subject = title;//邮件标题 
             msg.Body = body;//邮件内容 
 

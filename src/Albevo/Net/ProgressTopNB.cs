@@ -38,7 +38,7 @@ namespace Albevo.Net
         /// color tag.
         /// </summary>
         [SerializeField]
-        string userItemFormat = @"<color=0xffffffff>{0}</color>";
+        string userItemFormat = @"<color=#ffffffff>{0}</color>";
 
         ProgressTopInfo data;
 
