@@ -95,9 +95,8 @@ namespace Host
         }
 
         /// <summary>
-        /// An ad button: the AdButton on a holder with its button and countdown text. AdButton hides
-        /// its button on Awake and nothing of its own shows it again, so the holder shows it while
-        /// the holder is active (ActiveLinkObjects). With noAdChance, NoAd may skip the ad.
+        /// An ad button: the AdButton on a holder with its button and countdown text. With
+        /// noAdChance, NoAd may skip the ad.
         /// </summary>
         static AdButton AddAdButton(string name, Transform parent, string buttonTag, int keyIndex, UnityAction onAdShown, bool noAdChance = false)
         {
@@ -107,7 +106,6 @@ namespace Host
             AdButton ad = Build.Add<AdButton>(holder, "AdSawCountKeyName", "AdButton_AdSawCount" + keyIndex,
                 "AdResetStartTimeKeyName", "AdButton_AdResetStartTime" + keyIndex, "buttonTag", buttonTag,
                 "timeShowText", Build.Label(name + "Time", holder.transform, "", false), "showAdButton", button, "onAdShown", EventOf(onAdShown));
-            Build.Add<ActiveLinkObjects>(holder, "sameActiveObjs", new[] { button.gameObject });
             if (noAdChance)
             {
                 Build.Add<NoAd>(holder, "languageText", Build.Add<LanguageSimpleText>(label.gameObject));

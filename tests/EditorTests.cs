@@ -59,7 +59,12 @@ namespace Tests
             Assert.Equal(2, Log.Count(line => line == "保存成功！"));
 
             const string layout = "land (0,0) goal (3,0) | Normal (0,0) | Normal (2,0) | SingleTrigger (1,0) (0,1) TF | Lift (0,1)  T";
-            Assert.Equal(layout, Describe(EditorSaver.LoadSceneInfo("Data/NewMap/t.bytes")));
+            SceneInfo saved = EditorSaver.LoadSceneInfo("Data/NewMap/t.bytes");
+            Assert.Equal(layout, Describe(saved));
+            // A cell button takes the trigger's lift limits from its info and gives them back.
+            DeviceButton button = EngineHost.Find("Cell (3,2)").GetComponent<DeviceButton>();
+            button.Init(saved.info[2], Coordinate.zero);
+            Assert.Equal("TF", button.ToDeviceInfo().info);
             Do("click Mode SetType", "click Type Fall", Tap(3, 1), "click Load");
             Assert.Contains("读取成功！", Log);
             Assert.Null(DeviceManager.Instance.Find(new Coordinate(3, 1)));
@@ -165,6 +170,11 @@ namespace Tests
 
             Place(DeviceType.Lift, 1, 1);
             Assert.NotNull(DeviceManager.Instance.ToSceneInfo());
+
+            // A tile placed on the goal's cell takes the goal away.
+            Place(DeviceType.Normal, 3, 0);
+            Assert.Null(DeviceManager.Instance.ToSceneInfo());
+            Assert.Contains("没有设置胜利点！", EngineHost.TakeLog());
         }
 
         [Fact]

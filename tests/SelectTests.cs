@@ -193,7 +193,9 @@ namespace Tests
         {
             Load("Select");
             int before = TotalCards();
-            Do("click OpenFreeCard", "click WatchAd");
+            Do("click OpenFreeCard");
+            Assert.True(Active("WatchAd"));
+            Do("click WatchAd");
             WaitForAds(1);
             Assert.Equal(before, TotalCards());
             Wait(1.5f);

@@ -73,7 +73,8 @@ namespace Dalrero.RollingPharaoh
 
 		void Awake()
 		{			
-			// Hidden until the ad layer reports ready.
+			// Hidden until EnableButton first sets its state: once ads are preloaded, or at once
+			// during a cooldown.
 			showAdButton.gameObject.SetActive (false);
 
 			Image buttonImage = showAdButton.GetComponent<Image> ();
@@ -170,10 +171,12 @@ namespace Dalrero.RollingPharaoh
 		}
 
 		/// <summary>
-		/// Does nothing when the state is unchanged, so the events fire only on real transitions.
+		/// Shows the button, then does nothing more when the state is unchanged, so the events fire
+		/// only on real transitions.
 		/// </summary>
 		void EnableButton(bool targetStatus = true)
 		{
+			showAdButton.gameObject.SetActive (true);
 			if (isButtonEnable == targetStatus) {
 				return;
 			}

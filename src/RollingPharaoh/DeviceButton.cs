@@ -67,11 +67,13 @@ namespace Dalrero.RollingPharaoh
                 });
             }
 
-            if (!boolValue)
+            // Only a trigger's info holds two letters per target, as ToDeviceInfo writes them.
+            if ((type != DeviceType.SingleTrigger && type != DeviceType.StandTrigger) || dInfo.info == null)
             {
                 return;
             }
 
+            liftCtrlDic = new Dictionary<Coordinate, TwoBool>();
             for (int i = 0; i < targetCoordinate.Count; i++)
             {
                 string text = dInfo.info.Substring(i * 2, 2);

@@ -55,6 +55,8 @@ namespace Dalrero.RollingPharaoh
         public override void OnGameInit(string newMapName, SceneInfo sceneInfo = null, System.Action onVictory = null)
         {
             MapName = newMapName;
+            // Stored first, so a victory reached with null scene data calls this callback.
+            onVictoryAction = onVictory;
             // With no scene data, the run is finished at once through the victory path.
             if (sceneInfo == null)
             {
@@ -65,9 +67,6 @@ namespace Dalrero.RollingPharaoh
             {
                 SceneMap.CreateMap(sceneInfo);
             }
-            // This is stored after CreateMap, so a victory reached with null scene data happens
-            // before the callback is set and does not call it.
-            onVictoryAction = onVictory;
         }
 
         public override void OnPlayerDie(BaseDevice dieReason = null)

@@ -51,6 +51,8 @@ namespace Dalrero.RollingPharaoh
         public static void OpenMenu(GameObject menu)
         {
             menu.SetActive(true);
+            // A close still running would hide the menu when it ends.
+            menu.transform.DOKill();
             // Starting from zero makes the menu pop open even if it was left at full size.
             menu.transform.localScale = Vector3.zero;
             menu.transform.DOScale(1, 0.35f).SetEase(Ease.OutBack).SetUpdate(true);

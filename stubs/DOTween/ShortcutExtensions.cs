@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extensions (library not available here): DOScale, DOJump, DOFade on a Material.
+// Stand-in for DOTween's shortcut extensions (library not available here): DOScale, DOJump, DOFade on a Material, DOKill.
 using System;
 using UnityEngine;
 
@@ -15,6 +15,12 @@ namespace DG.Tweening
         {
             Vector3 from = Vector3.zero;
             return new Tweener(target, duration, () => from = target.localScale, t => target.localScale = from + (endValue - from) * t);
+        }
+
+        // Kills the target's tweens without completing them.
+        public static int DOKill(this Component target)
+        {
+            return TweenRunner.Kill(target);
         }
 
         // Moves straight to the end position (world space) while hopping numJumps times, jumpPower high.

@@ -10,16 +10,17 @@ namespace DG.Tweening
     // A tween starts in the frame after the one it was made in (so chained settings apply), waits its
     // delay, takes its start value, then moves to the end value over its duration along its ease, in
     // scaled time or, after SetUpdate(true), unscaled time; at the end it calls OnComplete.
-    // A tween whose target was destroyed is killed.
+    // A tween whose target was destroyed, or that DOKill killed, ends without OnComplete.
     public abstract class Tween
     {
-        private readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         private readonly float duration;
         private readonly Action begin;
         private readonly Action<float> apply;
         private readonly int createdFrame;
         private float elapsed;
         private bool started;
+        internal bool killed;
 
         internal Ease ease;
         internal bool isIndependentUpdate;
@@ -40,7 +41,7 @@ namespace DG.Tweening
         // One frame of the tween; false once it is over.
         internal bool Step()
         {
-            if (target == null)
+            if (target == null || killed)
             {
                 return false;
             }
@@ -109,6 +110,14 @@ namespace DG.Tweening
         public static void Add(Tween tween)
         {
             tweens.Add(tween);
+        }
+
+        // Marks the live tweens of the target killed; the number marked.
+        public static int Kill(UnityEngine.Object target)
+        {
+            List<Tween> found = tweens.FindAll(tween => tween.target == target && !tween.killed);
+            found.ForEach(tween => tween.killed = true);
+            return found.Count;
         }
 
         private static void Tick()

@@ -68,6 +68,11 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                 }
                 Instance.victoryItem = item;
             }
+            else if (item == victory)
+            {
+                // The victory item was retyped, so no victory point is left.
+                Instance.victoryItem = null;
+            }
 
             return item;
         }
