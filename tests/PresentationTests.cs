@@ -69,6 +69,7 @@ namespace Tests
             Do("click QAButton", "wait 0.5");
             Assert.Equal("你通常在什么时候玩游戏？", TextOf("QAQuestion"));
             Do("click QAAnswer0");
+            Assert.Contains("TalkingData OnEvent QA_Routine {answerIndex=0}", Log);
             Assert.Equal("前两关难吗？", TextOf("QAQuestion"));
             Do("click QAAnswer2");
             Assert.Equal("感谢您的反馈！", TextOf("QAQuestion"));
@@ -194,6 +195,8 @@ namespace Tests
             Assert.Contains("TalkingData Mission OnBegin 1", Log);
             Assert.Contains("Analytics CustomEvent Level 1 Begin", Log);
             Assert.Contains("Adjust trackEvent rmqufj {}", Log);
+            Load("First");
+            Assert.DoesNotContain("TalkingData OnEnd", Log);
             Application.Quit();
             Wait(0.1f);
             Assert.Contains("TalkingData OnEnd", Log);

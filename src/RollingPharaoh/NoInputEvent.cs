@@ -14,6 +14,7 @@ namespace Dalrero.RollingPharaoh
         void Update()
         {
             var isKeyDown = touchCount != Input.touchCount;
+            touchCount = Input.touchCount;
             if (isKeyDown)
             {
                 timer = 0;

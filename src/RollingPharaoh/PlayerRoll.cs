@@ -169,7 +169,7 @@ namespace Dalrero.RollingPharaoh
                 // The step never takes the total past 90°. With lastAngle 80 and curAngle 95, the
                 // step is 10.
                 float deltaAngle = Mathf.Min(curAngle - lastAngle, 90f - lastAngle);
-                lastAngle = curAngle;
+                lastAngle += deltaAngle;
                 transform.RotateAround(rotatePoint, rotateAxis, deltaAngle);
                 // Both events fire once each, exit (30°) before try-enter (45°).
                 if (!isExit && curAngle > 30f)
@@ -244,7 +244,7 @@ namespace Dalrero.RollingPharaoh
 
                 float curAngle = 90f * curValue;
                 float deltaAngle = Mathf.Min(curAngle - lastAngle, 90f - lastAngle);
-                lastAngle = curAngle;
+                lastAngle += deltaAngle;
                 transform.RotateAround(rotatePoint, rotateAxis, deltaAngle);
                 if (!isExit && curAngle > 30f)
                 {

@@ -29,7 +29,7 @@ namespace Dalrero.RollingPharaoh
             float scale = 1;
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                scale = Screen.width / 320;
+                scale = Screen.width / 320f;
             }
             float buttonWidth = 500 * scale;
             float buttonHeight = 100 * scale;

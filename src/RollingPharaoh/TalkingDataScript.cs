@@ -9,8 +9,8 @@ namespace Dalrero.RollingPharaoh {
         private static TalkingDataScript instance = null;
 
         void Awake() {
-            // A duplicate destroys itself before login, and OnDestroy still runs for it, calling
-            // Close.
+            // A duplicate destroys itself before login; only the persistent instance closes the
+            // session.
             if (instance != null) {
                 Destroy(gameObject);
                 return;
@@ -24,7 +24,10 @@ namespace Dalrero.RollingPharaoh {
 
         private void OnDestroy()
         {
-            TalkingData.Close();
+            if (instance == this)
+            {
+                TalkingData.Close();
+            }
         }
     }
 }

@@ -65,7 +65,7 @@ namespace Dalrero.RollingPharaoh
             }
             isRunning = false;
         }
-        private void OnEnable()
+        private void OnDisable()
         {
             isRunning = false;
         }

@@ -16,9 +16,7 @@ namespace Dalrero.RollingPharaoh
 
         public void FadeIn(Image img)
         {
-            // CrossFadeAlpha multiplies in 0 to 1, so 255 gives full opacity and is clamped when
-            // drawn.
-            img.CrossFadeAlpha(255, finishTime, ignoreTimeScale);
+            img.CrossFadeAlpha(1, finishTime, ignoreTimeScale);
         } 
         public void FadeOut(Text text)
         {
@@ -27,7 +25,7 @@ namespace Dalrero.RollingPharaoh
 
         public void FadeIn(Text text)
         {
-            text.CrossFadeAlpha(255, finishTime, ignoreTimeScale);
+            text.CrossFadeAlpha(1, finishTime, ignoreTimeScale);
         }
     }
 }
