@@ -121,26 +121,35 @@ namespace Tests
         [Fact]
         public void J4_UndoTakesBackARollAndTheDevicesItMoved()
         {
+            Play(3);
+            Moves("RRU");
+            Assert.Equal("3", TextOf("RollStep"));
+            var lift = (LiftDevice)SceneMap.Instance.GetDevice(new Coordinate(4, 0));
+            Assert.True(lift.CurStatus);
+            Do("click Undo");
+            Wait(2f);
+            Assert.False(lift.CurStatus);
+            Assert.Equal("2", TextOf("RollStep"));
+            Assert.Equal("9", TextOf("UndoCard"));
+            Assert.Equal(PlayerStatus.Standing, Pharaoh.status);
+            Assert.Equal(new Coordinate(3, 0), Pharaoh.CoverCoors0);
+        }
+
+        [Fact]
+        public void RollAndUndoTurnAQuarterWhenTheCurveOvershoots()
+        {
             // A roll curve that overshoots a quarter turn before it settles still turns exactly 90°.
             AnimationCurve curve = CurveData.Instance.PlayerRollCurve;
             Keyframe[] keys = curve.keys;
             curve.keys = new[] { new Keyframe(), new Keyframe { time = 0.7f, value = 1.1f }, new Keyframe { time = 1f, value = 1f } };
             try
             {
-                Play(3);
-                Moves("RRU");
+                Play(1);
+                Moves("U");
                 Assert.Equal(0f, Pharaoh.transform.up.y, 3);
-                Assert.Equal("3", TextOf("RollStep"));
-                var lift = (LiftDevice)SceneMap.Instance.GetDevice(new Coordinate(4, 0));
-                Assert.True(lift.CurStatus);
                 Do("click Undo");
                 Wait(2f);
                 Assert.Equal(1f, Math.Abs(Pharaoh.transform.up.y), 3);
-                Assert.False(lift.CurStatus);
-                Assert.Equal("2", TextOf("RollStep"));
-                Assert.Equal("9", TextOf("UndoCard"));
-                Assert.Equal(PlayerStatus.Standing, Pharaoh.status);
-                Assert.Equal(new Coordinate(3, 0), Pharaoh.CoverCoors0);
             }
             finally
             {
