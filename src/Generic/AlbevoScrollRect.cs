@@ -52,9 +52,9 @@ namespace Dalrero.Generic
         bool isScrolling, isDividing, isBeginDrag;
         /// <summary>
         /// With min 0, max 400 and divNum 5 each stop is 100 apart; with divNum at most 1 the step
-        /// falls back to minValue.
+        /// is the whole range.
         /// </summary>
-        float OneDivValue { get { return divNum <= 1 ? minValue : (maxValue - minValue) / (divNum - 1); } }
+        float OneDivValue { get { return divNum <= 1 ? maxValue - minValue : (maxValue - minValue) / (divNum - 1); } }
 
         protected virtual void Start()
         {

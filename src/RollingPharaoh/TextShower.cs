@@ -35,6 +35,8 @@ namespace Dalrero.RollingPharaoh
 		bool useFormat;
 		Text text;
 		string format;
+		// The text last asked for, which a running pop may not show yet.
+		string targetText;
 
 		void Start()
 		{
@@ -104,12 +106,14 @@ namespace Dalrero.RollingPharaoh
 		}
 
 		/// <summary>
-		/// Equal strings do nothing, so the pop and OnUpdateText only run on a real change.
+		/// A string equal to the last one asked for does nothing, so the pop and OnUpdateText only
+		/// run on a real change.
 		/// </summary>
 		void UpdateText(object obj)
 		{
 			string targetStr = GetTargetStr (obj);
-			if (text.text != targetStr) {
+			if ((targetText ?? text.text) != targetStr) {
+				targetText = targetStr;
 				// Formatted labels are set at once; only plain ones get the pop effect.
 				if (!useFormat) {
 					ShowTextChangedEffect (targetStr);
@@ -133,6 +137,8 @@ namespace Dalrero.RollingPharaoh
 		void ShowTextChangedEffect(string targetStr)
 		{
 			Transform textTran = text.transform;
+			// A pop still running is dropped, so only the newest text is shown.
+			textTran.DOKill ();
 			// SetUpdate(true) keeps the pop running while Time.timeScale is zero, such as on a
 			// paused menu.
 			textTran.DOScale(Vector3.one * maxScale, duration).SetUpdate(true).OnComplete (

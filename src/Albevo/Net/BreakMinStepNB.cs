@@ -29,6 +29,8 @@ namespace Albevo.Net
     public class BreakMinStepNB : NetBehaviour
     {
         const string BreakRecordKeyName = "BreakMinStepNB_Record";
+        // The records each request in flight carries, so its reply clears only those.
+        readonly Dictionary<WWW, List<MinStepBreakRecord>> sentRecords = new Dictionary<WWW, List<MinStepBreakRecord>>();
 
         public override string URL { get { return @"http://records.example/" + minUrl; } }
         protected override string minUrl { get { return "mail/add"; } }
@@ -136,7 +138,9 @@ namespace Albevo.Net
             if (form != null)
             {
                 Debug.Log(PackerWWW.ToString(form.data));
-                return new WWW(URL, form);
+                WWW www = new WWW(URL, form);
+                sentRecords[www] = LoadData();
+                return www;
             }
             else
             {
@@ -168,16 +172,27 @@ namespace Albevo.Net
         }
 
         /// <summary>
-        /// Any status-0 reply clears the whole queue, including records added after this request
-        /// started.
+        /// A status-0 reply removes the records this request sent; records added or replaced after
+        /// it started stay queued.
         /// </summary>
         protected override void FeedbackFunc(WWW www)
         {
             string dataJson = GetDataFromWWW(www);
+            List<MinStepBreakRecord> sent = sentRecords[www];
+            sentRecords.Remove(www);
             if (dataJson != null)
             {
                 Debug.Log("新记录已寄出!");
-                ClearData();
+                var records = LoadData() ?? new List<MinStepBreakRecord>();
+                sent.ForEach(item => records.Remove(records.Find(r => r.level == item.level && r.step == item.step && r.rollSteps == item.rollSteps)));
+                if (records.Count > 0)
+                {
+                    Save(records);
+                }
+                else
+                {
+                    ClearData();
+                }
             }
             else
             {
