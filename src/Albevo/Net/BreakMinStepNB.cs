@@ -23,8 +23,8 @@ namespace Albevo.Net
     }
 
     /// <summary>
-    /// Queues play records in PlayerPrefs and uploads the whole queue; the queue is cleared only
-    /// after a successful reply.
+    /// Queues play records in PlayerPrefs and uploads the whole queue; a record leaves the queue
+    /// only after a successful reply to a request that carried it.
     /// </summary>
     public class BreakMinStepNB : NetBehaviour
     {
