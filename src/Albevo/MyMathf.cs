@@ -28,13 +28,13 @@ namespace Albevo
         public static int GetGreekValue(string greekNumerals)
         {
             int[] integers = new int[26];
-            integers[(int)'I' - 65] = 1;
-            integers[(int)'V' - 65] = 5;
-            integers[(int)'X' - 65] = 10;
-            integers[(int)'L' - 65] = 50;
-            integers[(int)'C' - 65] = 100;
-            integers[(int)'D' - 65] = 500;
-            integers[(int)'M' - 65] = 1000;
+            integers['I' - 65] = 1;
+            integers['V' - 65] = 5;
+            integers['X' - 65] = 10;
+            integers['L' - 65] = 50;
+            integers['C' - 65] = 100;
+            integers['D' - 65] = 500;
+            integers['M' - 65] = 1000;
 
             char[] romanNumber = greekNumerals.ToCharArray();
             int length = romanNumber.Length;
