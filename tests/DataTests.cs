@@ -58,10 +58,10 @@ namespace Tests
         public void RomanNumeralsConvertBothWays()
         {
             Assert.Equal("MCMXCIV", MyMathf.ToRomanNumerals(1994));
-            Assert.Equal(1994, MyMathf.GetGreekValue("MCMXCIV"));
+            Assert.Equal(1994, MyMathf.GetRomanValue("MCMXCIV"));
             for (int i = 1; i <= 3999; i++)
             {
-                Assert.Equal(i, MyMathf.GetGreekValue(MyMathf.ToRomanNumerals(i)));
+                Assert.Equal(i, MyMathf.GetRomanValue(MyMathf.ToRomanNumerals(i)));
             }
             Assert.Equal("-1", MyMathf.ToRomanNumerals(0));
             Assert.Equal("-1", MyMathf.ToRomanNumerals(4000));

@@ -25,7 +25,7 @@ namespace Albevo
             }
             return result;
         }
-        public static int GetGreekValue(string greekNumerals)
+        public static int GetRomanValue(string romanNumerals)
         {
             int[] integers = new int[26];
             integers['I' - 65] = 1;
@@ -36,7 +36,7 @@ namespace Albevo
             integers['D' - 65] = 500;
             integers['M' - 65] = 1000;
 
-            char[] romanNumber = greekNumerals.ToCharArray();
+            char[] romanNumber = romanNumerals.ToCharArray();
             int length = romanNumber.Length;
             int value = integers[romanNumber[0] - 65];
             for (int i = 0; i < length - 1; i++)
