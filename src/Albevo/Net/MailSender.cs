@@ -19,9 +19,8 @@ namespace Albevo.Net
             client.EnableSsl = true;
             client.UseDefaultCredentials = false;
             NetworkCredential NDT = new NetworkCredential(from, pwd);
-            // The credential is set through ICredentialsByHost, and the sender address doubles as
-            // the login user name.
-            client.Credentials = NDT as ICredentialsByHost;
+            // The sender address doubles as the login user name.
+            client.Credentials = NDT;
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
             using MailMessage msg = new MailMessage(from, to);
             msg.Subject = title;//邮件标题 
