@@ -18,9 +18,9 @@ namespace Albevo.Net
             client.Host = smtp;
             client.EnableSsl = true;
             client.UseDefaultCredentials = false;
-            NetworkCredential NDT = new NetworkCredential(from, pwd);
+            NetworkCredential credential = new NetworkCredential(from, pwd);
             // The sender address doubles as the login user name.
-            client.Credentials = NDT;
+            client.Credentials = credential;
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
             using MailMessage msg = new MailMessage(from, to);
             msg.Subject = title;//邮件标题 
@@ -32,8 +32,8 @@ namespace Albevo.Net
             // affix is a file path; null or empty means no attachment.
             if (!string.IsNullOrEmpty(affix))
             {
-                Attachment f = new Attachment(affix, "application/octet-stream");//附件 
-                msg.Attachments.Add(f);
+                Attachment attachment = new Attachment(affix, "application/octet-stream");//附件 
+                msg.Attachments.Add(attachment);
 
             }
 

@@ -125,10 +125,10 @@ namespace Albevo.Net
             int topLen = data.top.Length;
             int rankCount = topLen + (data.prevUser != null ? 1 : 0) + (data.nextUser != null ? 1 : 0) + (data.userRank > topLen ? 1 : 0);
             float height = rankTopItemPrefab.Height;
-            float xHeight = height * rankCount;
-            xHeight += (90f - height) * Mathf.Min(3, rankCount);
+            float totalHeight = height * rankCount;
+            totalHeight += (90f - height) * Mathf.Min(3, rankCount);
 
-            return xHeight;
+            return totalHeight;
         }
 
         void DestroyAllItems()
