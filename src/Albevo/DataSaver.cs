@@ -301,9 +301,8 @@ namespace Albevo
         {
             filePath = GetCrossPlatformPath(filePath);
             using FileStream stream = new FileStream(filePath, FileMode.Open);
-            object data = null;
             IFormatter formatter = new BinaryFormatter { Binder = new GameTypesBinder() };
-            data = formatter.Deserialize(stream);
+            object data = formatter.Deserialize(stream);
             stream.Close();
             return data;
         }
@@ -520,8 +519,7 @@ namespace Albevo
         {
             var objectName = GetLastSubString(componentType.ToString(), '.');
             GameObject go = new GameObject(objectName);
-            var component = go.AddComponent(componentType);
-            return component;
+            return go.AddComponent(componentType);
         }
         #endregion
 
