@@ -13,7 +13,7 @@ namespace Albevo
     {
         //Albevo.DataSaver 路径处理
 
-        #region Generil
+        #region General
         public static string GetCrossPlatformPath(string filePath)
         {
             return Application.persistentDataPath + "/" + filePath;
@@ -330,7 +330,7 @@ namespace Albevo
         /// <summary>
         /// 渲染纹理转Texture2D
         /// </summary>
-        public static Texture2D ToTextrue2D(RenderTexture renderTex)
+        public static Texture2D ToTexture2D(RenderTexture renderTex)
         {
             int width = renderTex.width;
             int height = renderTex.height;
@@ -371,7 +371,7 @@ namespace Albevo
         /// </summary>
         public static Texture2D SaveRenderTexture(RenderTexture renderTex, string savePath)
         {
-            var t2d = ToTextrue2D(renderTex);
+            var t2d = ToTexture2D(renderTex);
             SaveTexture2D(t2d, savePath);
             return t2d;
         }
