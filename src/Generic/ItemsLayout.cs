@@ -54,16 +54,16 @@ namespace Dalrero.Generic
 
         public void MoveTo(float targetValue)
         {
-            ChangeItmesScale(centerTran.position, targetValue);
+            ChangeItemsScale(centerTran.position, targetValue);
         }
 
-        void ChangeItmesScale(Vector3 centerPoint, float targetValue)
+        void ChangeItemsScale(Vector3 centerPoint, float targetValue)
         {
             var itemNum = this.itemNum;
             var dir = PositiveDir;
 
-            float curMinDisSq = float.MaxValue;
-            int curCloestIndex = 0;
+            float curMinDis = float.MaxValue;
+            int closestIndex = 0;
             for (int i = 0; i < itemNum; i++)
             {
                 float localValue = i * oneDivDis;
@@ -87,15 +87,15 @@ namespace Dalrero.Generic
                     var scale = scaleByDistance / (absDis + scaleByDistance);
                     item.localScale = new Vector3(scale, scale, scale);
                     item.position = centerTran.position + dir * awayDis;
-                    if (absDis < curMinDisSq)
+                    if (absDis < curMinDis)
                     {
-                        curMinDisSq = absDis;
-                        curCloestIndex = i;
+                        curMinDis = absDis;
+                        closestIndex = i;
                     }
                 }
             }
             // When every item is hidden, index 0 is still reported as current.
-            CurIndex = curCloestIndex;
+            CurIndex = closestIndex;
         }
 
         public virtual void InstItems(Transform[] trans)
