@@ -166,11 +166,11 @@ namespace Dalrero.Generic
 
         Vector3 GetWorldPos(PointerEventData eventData)
         {
-            Vector3 pointerPos2 = eventData.position;
+            Vector3 pointerPos = eventData.position;
             // Falls back to the main camera when the event has no press camera, which is the case
             // for a screen-space overlay canvas.
             Camera cam = eventData.pressEventCamera ?? Camera.main;
-            return cam.ScreenToWorldPoint(new Vector3(pointerPos2.x, pointerPos2.y));
+            return cam.ScreenToWorldPoint(new Vector3(pointerPos.x, pointerPos.y));
 
         }
         float GetValueChanged(Vector3 dragDir)
