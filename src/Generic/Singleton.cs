@@ -17,7 +17,7 @@ namespace Dalrero.Generic
             {
                 if (instance == null)
                 {
-                    T[] instancesInScene = FindObjectsOfType<T>() as T[];
+                    T[] instancesInScene = FindObjectsOfType<T>();
                     if (instancesInScene == null || instancesInScene.Length <= 0)
                     {
                         // Prefab singletons load from Resources at "SingletonPrefabs/" plus the
