@@ -13,16 +13,16 @@ namespace Memo
             new Dictionary<GameObject, List<ActiveController>>();
         public static void AddController(ActiveController newCtrl)
         {
-            GameObject lab = newCtrl.GroupTag;
+            GameObject groupTag = newCtrl.GroupTag;
             // A null group tag is a valid key only in the stored list; Dictionary throws on a null
             // key here.
-            if (groupDic.ContainsKey(lab))
+            if (groupDic.ContainsKey(groupTag))
             {
-                List<ActiveController> oneGroup = groupDic[lab];
+                List<ActiveController> oneGroup = groupDic[groupTag];
                 if (oneGroup == null)
                 {
                     oneGroup = new List<ActiveController>();
-                    groupDic[lab] = oneGroup;
+                    groupDic[groupTag] = oneGroup;
                 }
                 oneGroup.Add(newCtrl);
             }
@@ -35,18 +35,18 @@ namespace Memo
         /// Members get OnOtherEnable even when they are already inactive; it only matters if
         /// isDisableSelf is set.
         /// </summary>
-        public static void SetOtherDisable(ActiveController theEnable)
+        public static void SetOtherDisable(ActiveController enabledCtrl)
         {
-            GameObject lab = theEnable.GroupTag;
-            if (groupDic.ContainsKey(lab))
+            GameObject groupTag = enabledCtrl.GroupTag;
+            if (groupDic.ContainsKey(groupTag))
             {
-                List<ActiveController> oneGroup = groupDic[lab];
+                List<ActiveController> oneGroup = groupDic[groupTag];
                 // Destroyed controllers compare equal to null in Unity, so they are removed before
                 // the callbacks.
                 RemoveNull(oneGroup);
                 foreach (ActiveController ac in oneGroup)
                 {
-                    if (ac != theEnable)
+                    if (ac != enabledCtrl)
                     {
                         ac.OnOtherEnable();
                     }
@@ -54,7 +54,7 @@ namespace Memo
             }
             else
             {
-                Debug.LogErrorFormat("The ActiveController named {0} is not existed in groupDic!", lab == null? "NULL" : lab.name);
+                Debug.LogErrorFormat("The ActiveController named {0} is not existed in groupDic!", groupTag == null? "NULL" : groupTag.name);
             }
         }
         private static void RemoveNull(List<ActiveController> oneGroup)
