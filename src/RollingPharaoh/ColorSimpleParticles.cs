@@ -12,9 +12,9 @@ namespace Dalrero.RollingPharaoh
             int curIndex = ColorManager.CurColorIndex;
             ParticleSystem ps = GetComponent<ParticleSystem>();
 
-            var ma = ps.main;
+            var main = ps.main;
             // Only the start colour is changed; the other particle settings stay as authored.
-            ma.startColor = new ParticleSystem.MinMaxGradient(colors[curIndex]);
+            main.startColor = new ParticleSystem.MinMaxGradient(colors[curIndex]);
         }
     }
 }

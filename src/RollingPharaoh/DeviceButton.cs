@@ -76,8 +76,8 @@ namespace Dalrero.RollingPharaoh
             liftCtrlDic = new Dictionary<Coordinate, TwoBool>();
             for (int i = 0; i < targetCoordinate.Count; i++)
             {
-                string text = dInfo.info.Substring(i * 2, 2);
-                switch (text)
+                string letters = dInfo.info.Substring(i * 2, 2);
+                switch (letters)
                 {
                     case "FF":
                         break;
@@ -88,7 +88,7 @@ namespace Dalrero.RollingPharaoh
                         liftCtrlDic.Add(targetCoordinate[i], new TwoBool(tBool: false, fBool: true));
                         break;
                     default:
-                        Debug.LogError(text + "?");
+                        Debug.LogError(letters + "?");
                         break;
                 }
             }
@@ -219,26 +219,26 @@ namespace Dalrero.RollingPharaoh
             deviceInfo.type = type;
             deviceInfo.coor = coordinate;
             deviceInfo.targets = ((targetCoordinate.Count > 0) ? targetCoordinate.ToArray() : null);
-            bool flag = false;
+            bool hasLimit = false;
             if (type == DeviceType.SingleTrigger || type == DeviceType.StandTrigger)
             {
-                string text = string.Empty;
+                string letters = string.Empty;
                 foreach (Coordinate item in targetCoordinate)
                 {
                     if (liftCtrlDic != null && liftCtrlDic.ContainsKey(item))
                     {
                         TwoBool twoBool = liftCtrlDic[item];
-                        text += (twoBool.onlyTrue ? "T" : "F");
-                        text += (twoBool.onlyFalse ? "T" : "F");
-                        flag = true;
+                        letters += (twoBool.onlyTrue ? "T" : "F");
+                        letters += (twoBool.onlyFalse ? "T" : "F");
+                        hasLimit = true;
                     }
                     else
                     {
-                        text += "FF";
+                        letters += "FF";
                     }
                 }
 
-                deviceInfo.info = (flag ? text : null);
+                deviceInfo.info = (hasLimit ? letters : null);
             }
 
             return deviceInfo;
@@ -249,17 +249,17 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public void ShowLiftOnlyBool(Coordinate targetCoor, Toggle onlyTrueToggle, Toggle onlyFalseToggle)
         {
-            bool isOn = false;
-            bool isOn2 = false;
+            bool onlyTrue = false;
+            bool onlyFalse = false;
             if (liftCtrlDic != null && liftCtrlDic.ContainsKey(targetCoor))
             {
                 TwoBool twoBool = liftCtrlDic[targetCoor];
-                isOn = twoBool.onlyTrue;
-                isOn2 = twoBool.onlyFalse;
+                onlyTrue = twoBool.onlyTrue;
+                onlyFalse = twoBool.onlyFalse;
             }
 
-            onlyTrueToggle.isOn = isOn;
-            onlyFalseToggle.isOn = isOn2;
+            onlyTrueToggle.isOn = onlyTrue;
+            onlyFalseToggle.isOn = onlyFalse;
         }
 
         /// <summary>
@@ -267,17 +267,17 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public void SetLiftOnlyBool(Coordinate liftCoor, Toggle onlyTrueToggle, Toggle onlyFalseToggle)
         {
-            bool isOn = onlyTrueToggle.isOn;
-            bool isOn2 = onlyFalseToggle.isOn;
-            if (isOn)
+            bool onlyTrue = onlyTrueToggle.isOn;
+            bool onlyFalse = onlyFalseToggle.isOn;
+            if (onlyTrue)
             {
-                if (isOn2)
+                if (onlyFalse)
                 {
                     Debug.LogError("Error");
                     return;
                 }
             }
-            else if (!isOn2)
+            else if (!onlyFalse)
             {
                 return;
             }
@@ -289,11 +289,11 @@ namespace Dalrero.RollingPharaoh
 
             if (liftCtrlDic.ContainsKey(liftCoor))
             {
-                liftCtrlDic[liftCoor] = new TwoBool(isOn, isOn2);
+                liftCtrlDic[liftCoor] = new TwoBool(onlyTrue, onlyFalse);
             }
             else
             {
-                liftCtrlDic.Add(liftCoor, new TwoBool(isOn, isOn2));
+                liftCtrlDic.Add(liftCoor, new TwoBool(onlyTrue, onlyFalse));
             }
         }
 

@@ -63,35 +63,35 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         static void Save(string levelName, float timeAdded, int deathAdded,bool isPass=false)
         {
-            var da = Load(levelName);
-            if (da == null)
+            var playData = Load(levelName);
+            if (playData == null)
             {
-                da = new LevelPlayData();
+                playData = new LevelPlayData();
             }
             else
             {
-                if (da.isPass)
+                if (playData.isPass)
                 {
                     return;
                 }
             }
             if (isPass)
             {
-                da.isPass = isPass;
+                playData.isPass = isPass;
             }
             if (timeAdded > 0)
             {
-                da.totalTime += timeAdded;
+                playData.totalTime += timeAdded;
             }
             if (deathAdded > 0)
             {
-                da.deathTime += deathAdded;
+                playData.deathTime += deathAdded;
             }
             string dataPath = LevelPlayDataPath + levelName;
-            DataSaver.SaveData(da, dataPath);
+            DataSaver.SaveData(playData, dataPath);
             if (isPass)
             {
-                TalkingData.OnPassLevel(levelName, da);
+                TalkingData.OnPassLevel(levelName, playData);
             }
         }
 

@@ -12,9 +12,9 @@ namespace Dalrero.RollingPharaoh
             get { return ClassicalModeOrder.CurLevel.ToString(); }
             set
             {
-                int key;
+                int level;
                 // A non-numeric name resets the order to level 1 instead of failing.
-                if (int.TryParse(value, out key)) ClassicalModeOrder.CurLevel = key;
+                if (int.TryParse(value, out level)) ClassicalModeOrder.CurLevel = level;
                 else ClassicalModeOrder.CurLevel = 1;
             }
         }
