@@ -63,7 +63,7 @@ namespace Dalrero.RollingPharaoh
 
         public void GetReward()
         {
-            GetRandomCard().cardItem.ColonAndFly();
+            GetRandomCard().cardItem.CloneAndFly();
         }
 
         SignInMenu.CardInfo GetRandomCard()
@@ -78,7 +78,7 @@ namespace Dalrero.RollingPharaoh
         public void GetReward(CardType cardType)
         {
             // Takes the first card of that type.
-            System.Array.Find(cardsInfo, item => item.cardItem.CurCardType == cardType).cardItem.ColonAndFly();
+            System.Array.Find(cardsInfo, item => item.cardItem.CurCardType == cardType).cardItem.CloneAndFly();
         }
 
         public void GetReward(CardType cardType, int num)

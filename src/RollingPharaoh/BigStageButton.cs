@@ -44,12 +44,12 @@ namespace Dalrero.RollingPharaoh
 		void Start()
 		{			
 			LoadData ();
-			CheckUnlcok ();
+			CheckUnlock ();
 
 			GetComponent<Button> ().onClick.AddListener (OpenStage);
 		}
 
-		public void CheckUnlcok()
+		public void CheckUnlock()
 		{			
 			if (isUnlockByStars) {
 				Unlock ();

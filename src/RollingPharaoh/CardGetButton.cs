@@ -150,7 +150,7 @@ namespace Dalrero.RollingPharaoh
         /// <summary>
         /// Spawns a sibling copy that flies one card at once, leaving this instance as a template.
         /// </summary>
-        public CardGetButton ColonAndFly()
+        public CardGetButton CloneAndFly()
         {
             CardGetButton clone = Instantiate(this, transform.parent);
             clone.gameObject.SetActive(true);

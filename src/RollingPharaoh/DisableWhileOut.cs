@@ -35,9 +35,9 @@ namespace Dalrero.RollingPharaoh
                 // with its rect width and the range of plus or minus the screen width.
                 var lossyPosX= (item.position.x - center.x) / lossyScaleX;
                 var halfWidth = item.rect.width * 0.5f;
-                bool inRangle = (lossyPosX - halfWidth < xRange.y)
+                bool inRange = (lossyPosX - halfWidth < xRange.y)
                     && (lossyPosX + halfWidth > xRange.x);
-                item.gameObject.SetActive(inRangle);
+                item.gameObject.SetActive(inRange);
             }
         }
     }

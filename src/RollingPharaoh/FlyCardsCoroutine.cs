@@ -27,7 +27,7 @@ namespace  Dalrero.RollingPharaoh
             }
             else
             {
-                card.ColonAndFly();
+                card.CloneAndFly();
                 numLeft -= 1;
 
                 if (frameCount >= MaxFrame)
