@@ -151,7 +151,7 @@ namespace Dalrero.RollingPharaoh
             if (pageCount > 1)
             {
                 nextPageButton.onClick.AddListener(NextPage);
-                prePageButton.onClick.AddListener(PreviewPage);
+                prePageButton.onClick.AddListener(PreviousPage);
             }
 
             closeButton.onClick.AddListener(CloseMenu);
@@ -178,7 +178,7 @@ namespace Dalrero.RollingPharaoh
             tweener.OnComplete(RestoreButtonStatus);
         }
 
-        public void PreviewPage()
+        public void PreviousPage()
         {
             nextPageButton.gameObject.SetActive(false);
             prePageButton.gameObject.SetActive(false);

@@ -31,7 +31,7 @@ namespace Dalrero.RollingPharaoh
             if (pageCount > 1)
             {
                 nextPageButton.onClick.AddListener(NextPage);
-                prePageButton.onClick.AddListener(PreviewPage);
+                prePageButton.onClick.AddListener(PreviousPage);
             }
             RestoreButtonStatus();
             var cellSize = gridLayoutGroup.cellSize;
@@ -54,7 +54,7 @@ namespace Dalrero.RollingPharaoh
                 .OnComplete(RestoreButtonStatus);
         }
 
-        public void PreviewPage()
+        public void PreviousPage()
         {
             nextPageButton.gameObject.SetActive(false);
             prePageButton.gameObject.SetActive(false);
