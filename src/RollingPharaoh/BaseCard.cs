@@ -175,9 +175,9 @@ namespace Dalrero.RollingPharaoh
             for (int j = 0; j < 10; j++)
             {
                 bool perfect = true;
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < StageManager.LevelsPerStage; i++)
                 {
-                    int curStars = bestStars[j * 5 + i];
+                    int curStars = bestStars[j * StageManager.LevelsPerStage + i];
                     if (curStars < 3)
                     {
                         perfect = false;
@@ -201,7 +201,7 @@ namespace Dalrero.RollingPharaoh
             int[] bestStars = UserData.Data.bestStars;
             int result = 0;
 
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < UserSaveData.LevelCount; i++)
             {
                 if (bestStars[i] >= 3)
                 {

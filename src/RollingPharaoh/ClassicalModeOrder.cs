@@ -14,7 +14,7 @@ namespace Dalrero.RollingPharaoh
             {
                 // Integer ceiling of curLevel/5, giving the 1-based stage: levels 1-5 give 1,
                 // level 6 gives 2.
-                return (curLevel + 5 - 1) / 5;
+                return (curLevel + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage;
             }
         }
 
@@ -119,10 +119,9 @@ namespace Dalrero.RollingPharaoh
 
         public static string GetCurLevelString(string format = "{0}-{1}")
         {
-            int levelPerStage = 5;
             // Gives the stage as a Roman numeral and the level within the stage: level 7 gives
             // stage II and level 2, "II-2".
-            return string.Format(format, MyMathf.ToRomanNumerals((curLevel + levelPerStage - 1) / levelPerStage), ((curLevel - 1) % levelPerStage) + 1);
+            return string.Format(format, MyMathf.ToRomanNumerals((curLevel + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage), ((curLevel - 1) % StageManager.LevelsPerStage) + 1);
         }
     }
 }

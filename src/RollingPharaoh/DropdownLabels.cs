@@ -12,9 +12,8 @@ namespace Dalrero.RollingPharaoh
 		void Awake ()
 		{
 			// Levels 1 to 50; option index is level minus one.
-			int maxLevel = 50;
 			List<string> data = new List<string> ();
-			for (int i = 1; i <= maxLevel; i++) {
+			for (int i = 1; i <= UserSaveData.LevelCount; i++) {
 				data.Add (i.ToString ());
 			}
 			dropdown = GetComponent<Dropdown> ();

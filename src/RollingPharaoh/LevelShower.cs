@@ -17,8 +17,7 @@ namespace Dalrero.RollingPharaoh
         {
             int level = ClassicalModeOrder.CurLevel;
 
-            int count = 5;
-            GetComponent<Text>().text = string.Format(format, MyMathf.ToRomanNumerals((level + count - 1) / count), ((level -1) % count) + 1);
+            GetComponent<Text>().text = string.Format(format, MyMathf.ToRomanNumerals((level + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage), ((level -1) % StageManager.LevelsPerStage) + 1);
         }
     }
 }
