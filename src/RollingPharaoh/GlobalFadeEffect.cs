@@ -24,8 +24,7 @@ namespace Dalrero.RollingPharaoh
             // The prefab must sit under a Resources folder at CanvasPrefabPath and carry this
             // component.
             GlobalFadeEffect prefab = Resources.Load<GlobalFadeEffect>(CanvasPrefabPath);
-            GlobalFadeEffect instCanvas = Instantiate<GlobalFadeEffect>(prefab);
-            return instCanvas;
+            return Instantiate<GlobalFadeEffect>(prefab);
         }
         public void Fade(float regionAlpha, float targetAlpha, float duration = 0.5f, bool ignoreTimeScale = true)
         {
