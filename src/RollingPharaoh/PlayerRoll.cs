@@ -172,13 +172,13 @@ namespace Dalrero.RollingPharaoh
                 lastAngle += deltaAngle;
                 transform.RotateAround(rotatePoint, rotateAxis, deltaAngle);
                 // Both events fire once each, exit (30°) before try-enter (45°).
-                if (!isExit && curAngle > 30f)
+                if (!isExit && curAngle > exitAngle)
                 {
                     isExit = true;
                     ExitCoverCoors();
                 }
 
-                if (!isTryEnter && curAngle > 45f)
+                if (!isTryEnter && curAngle > tryEnterAngle)
                 {
                     isTryEnter = true;
                     TryEnterCoverCoors();
@@ -246,13 +246,13 @@ namespace Dalrero.RollingPharaoh
                 float deltaAngle = Mathf.Min(curAngle - lastAngle, 90f - lastAngle);
                 lastAngle += deltaAngle;
                 transform.RotateAround(rotatePoint, rotateAxis, deltaAngle);
-                if (!isExit && curAngle > 30f)
+                if (!isExit && curAngle > exitAngle)
                 {
                     isExit = true;
                     ExitCoverCoors();
                 }
 
-                if (!isTryEnter && curAngle > 45f)
+                if (!isTryEnter && curAngle > tryEnterAngle)
                 {
                     isTryEnter = true;
                     TryEnterCoverCoors();
@@ -404,11 +404,11 @@ namespace Dalrero.RollingPharaoh
                 Vector3 zero = Vector3.zero;
                 if (CantStandAt(device) && !CantStandAt(device2))
                 {
-                    zero = (coverCoors[0] - coverCoors[1]).ToDirection() * 7f + new Vector3(0f, 10f * SceneMap.RootScale);
+                    zero = (coverCoors[0] - coverCoors[1]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
                 }
                 else if (!CantStandAt(device) && CantStandAt(device2))
                 {
-                    zero = (coverCoors[1] - coverCoors[0]).ToDirection() * 7f + new Vector3(0f, 10f * SceneMap.RootScale);
+                    zero = (coverCoors[1] - coverCoors[0]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
                 }
 
                 Rigidbody component = GetComponent<Rigidbody>();
