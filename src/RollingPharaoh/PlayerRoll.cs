@@ -144,23 +144,23 @@ namespace Dalrero.RollingPharaoh
         {
             SaveCoverCoors();
             Vector3 rotatePoint = GetRotatePoint(coorDir);
-            Vector3 vector = coorDir.ToDirection() * 0.5f;
+            Vector3 halfStep = coorDir.ToDirection() * 0.5f;
             // Horizontal axis at right angles to the roll direction, so the block tips toward
             // coorDir.
-            Vector3 rotateAxis = new Vector3(vector.z, 0f, (0f - vector.x));
+            Vector3 rotateAxis = new Vector3(halfStep.z, 0f, -halfStep.x);
             bool isTryEnter = false;
             bool isExit = false;
             AnimationCurve curve = CurveData.Instance.PlayerRollCurve;
             float curTime = 0f;
-            float Duration = rotateDuration;
+            float duration = rotateDuration;
             float lastAngle = 0f;
             // Runs until the time is used up and the full 90° has been applied, so a slow frame or
             // a curve that ends short still finishes the turn.
-            while (curTime < Duration || lastAngle < 90f)
+            while (curTime < duration || lastAngle < 90f)
             {
                 curTime += Time.deltaTime;
-                float curValue = curve.Evaluate(curTime / Duration);
-                if (curTime >= Duration)
+                float curValue = curve.Evaluate(curTime / duration);
+                if (curTime >= duration)
                 {
                     curValue = 1f;
                 }
@@ -225,19 +225,19 @@ namespace Dalrero.RollingPharaoh
             SaveCoverCoors();
             DoSomethingAtCoverCoors(UndoDevice);
             Vector3 rotatePoint = GetRotatePoint(coorDir);
-            Vector3 vector = coorDir.ToDirection() * 0.5f;
-            Vector3 rotateAxis = new Vector3(vector.z, 0f, (0f - vector.x));
+            Vector3 halfStep = coorDir.ToDirection() * 0.5f;
+            Vector3 rotateAxis = new Vector3(halfStep.z, 0f, -halfStep.x);
             bool isTryEnter = false;
             bool isExit = false;
             AnimationCurve curve = CurveData.Instance.PlayerRollCurve;
             float curTime = 0f;
-            float Duration = rotateDuration;
+            float duration = rotateDuration;
             float lastAngle = 0f;
-            while (curTime < Duration || lastAngle < 90f)
+            while (curTime < duration || lastAngle < 90f)
             {
                 curTime += Time.deltaTime;
-                float curValue = curve.Evaluate(curTime / Duration);
-                if (curTime >= Duration)
+                float curValue = curve.Evaluate(curTime / duration);
+                if (curTime >= duration)
                 {
                     curValue = 1f;
                 }
@@ -271,18 +271,18 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         private Vector3 GetRotatePoint(Coordinate coorDir)
         {
-            Coordinate coordinate = coverCoors[1] - coverCoors[0];
-            Vector3 vector = coorDir.ToDirection() * 0.5f;
-            Vector3 result = coverCoors[0].ToVector3() + vector;
-            int num = Coordinate.Dot(coorDir, coordinate);
+            Coordinate along = coverCoors[1] - coverCoors[0];
+            Vector3 halfStep = coorDir.ToDirection() * 0.5f;
+            Vector3 result = coverCoors[0].ToVector3() + halfStep;
+            int dot = Coordinate.Dot(coorDir, along);
             // Lying along the roll direction, the block stands up beyond the end it tips over.
             // Lying on (0,0),(1,0) and rolling +x, it pivots at x=1.5 and stands on (2,0).
-            if (isLying && num != 0)
+            if (isLying && dot != 0)
             {
-                Vector3 vector2 = (coverCoors[1].ToVector3() + vector);
-                if (num > 0)
+                Vector3 farPivot = coverCoors[1].ToVector3() + halfStep;
+                if (dot > 0)
                 {
-                    result = vector2;
+                    result = farPivot;
                     coverCoors[0] = coverCoors[1] + coorDir;
                 }
                 else
@@ -399,22 +399,22 @@ namespace Dalrero.RollingPharaoh
             EnablePhysics();
             if (isLying)
             {
-                BaseDevice device = Singleton<SceneMap>.Instance.GetDevice(coverCoors[0]);
-                BaseDevice device2 = Singleton<SceneMap>.Instance.GetDevice(coverCoors[1]);
-                Vector3 zero = Vector3.zero;
-                if (CantStandAt(device) && !CantStandAt(device2))
+                BaseDevice device0 = Singleton<SceneMap>.Instance.GetDevice(coverCoors[0]);
+                BaseDevice device1 = Singleton<SceneMap>.Instance.GetDevice(coverCoors[1]);
+                Vector3 kick = Vector3.zero;
+                if (CantStandAt(device0) && !CantStandAt(device1))
                 {
-                    zero = (coverCoors[0] - coverCoors[1]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
+                    kick = (coverCoors[0] - coverCoors[1]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
                 }
-                else if (!CantStandAt(device) && CantStandAt(device2))
+                else if (!CantStandAt(device0) && CantStandAt(device1))
                 {
-                    zero = (coverCoors[1] - coverCoors[0]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
+                    kick = (coverCoors[1] - coverCoors[0]).ToDirection() * force + new Vector3(0f, upForce * SceneMap.RootScale);
                 }
 
-                Rigidbody component = GetComponent<Rigidbody>();
-                if (component != null)
+                Rigidbody rb = GetComponent<Rigidbody>();
+                if (rb != null)
                 {
-                    component.AddForce(zero, ForceMode.VelocityChange);
+                    rb.AddForce(kick, ForceMode.VelocityChange);
                 }
             }
         }
@@ -529,7 +529,7 @@ namespace Dalrero.RollingPharaoh
             AudioData.PlayAudio("Transfer");
             SetCoorTo(targetCoor);
             Material material = PharaohMaterial;
-            string diffuseFast = material.shader.name;
+            string shaderName = material.shader.name;
             material.shader = Shader.Find("Legacy Shaders/Transparent/Diffuse");
             material.DOFade(1f, 0f).OnComplete(delegate
             {
@@ -539,7 +539,7 @@ namespace Dalrero.RollingPharaoh
                     material.DOFade(1f, fadeTime).OnComplete(delegate
                     {
                         isRolling = false;
-                        material.shader = Shader.Find(diffuseFast);
+                        material.shader = Shader.Find(shaderName);
                         TryEnterCoverCoors();
                         onComplete?.Invoke();
                     });
@@ -621,13 +621,13 @@ namespace Dalrero.RollingPharaoh
         public void FadeTo(float startAlpha, float targetAlpha, Action onComplete = null)
         {
             Material material = PharaohMaterial;
-            string diffuseFast = material.shader.name;
+            string shaderName = material.shader.name;
             material.shader = Shader.Find("Legacy Shaders/Transparent/Diffuse");
             material.DOFade(startAlpha, 0f).OnComplete(delegate
             {
                 material.DOFade(targetAlpha, fadeTime).OnComplete(delegate
                 {
-                    material.shader = Shader.Find(diffuseFast);
+                    material.shader = Shader.Find(shaderName);
                     onComplete?.Invoke();
                 });
             });
@@ -718,9 +718,9 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public void AdjustTransform(bool isTryEnter = true)
         {
-            bool flag = false;
+            bool rebuildRotation = false;
             Vector3 position = coverCoors[0].ToVector3();
-            float num = 1.5f * SceneMap.RootScale;
+            float height = 1.5f * SceneMap.RootScale;
             Vector3 forward = Coordinate.down.ToDirection();
             Vector3 upwards = Vector3.up;
             if (!isSplitOne)
@@ -733,7 +733,7 @@ namespace Dalrero.RollingPharaoh
                 }
                 else
                 {
-                    num = standHeight;
+                    height = standHeight;
                 }
 
                 // Rebuilds the rotation only when up is more than slightly off the target axis
@@ -741,11 +741,11 @@ namespace Dalrero.RollingPharaoh
                 // are always rounded.
                 if (Math.Abs(Vector3.Dot(base.transform.up, upwards.normalized)) < 0.99863f)
                 {
-                    flag = true;
+                    rebuildRotation = true;
                 }
             }
 
-            if (flag)
+            if (rebuildRotation)
             {
                 base.transform.rotation = Quaternion.LookRotation(forward, upwards);
             }
@@ -754,7 +754,7 @@ namespace Dalrero.RollingPharaoh
                 base.transform.localRotation = NormalizeRotation(transform.localRotation);
             }
 
-            base.transform.position = position + new Vector3(0f, num);
+            base.transform.position = position + new Vector3(0f, height);
             if (isTryEnter)
             {
                 TryEnterCoverCoors();
@@ -767,9 +767,9 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public static Quaternion NormalizeRotation(Quaternion rotation)
         {
-            Vector3 vector = rotation.eulerAngles;
-            vector = new Vector3(Mathf.Round(vector.x / 90f) * 90f, Mathf.Round(vector.y / 90f) * 90f, Mathf.Round(vector.z / 90f) * 90f);
-            return Quaternion.Euler(vector);
+            Vector3 euler = rotation.eulerAngles;
+            euler = new Vector3(Mathf.Round(euler.x / 90f) * 90f, Mathf.Round(euler.y / 90f) * 90f, Mathf.Round(euler.z / 90f) * 90f);
+            return Quaternion.Euler(euler);
         }
 
         /// <summary>
