@@ -33,8 +33,7 @@ namespace Dalrero.RollingPharaoh
         {
             get
             {
-                var index = System.Array.FindIndex(allPharaohs, info => PharaohOwnManager.IsUsing(info.name));
-                return index;
+                return Array.FindIndex(allPharaohs, info => PharaohOwnManager.IsUsing(info.name));
             }
             set
             {

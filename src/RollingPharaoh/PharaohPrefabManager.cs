@@ -128,7 +128,7 @@ namespace Dalrero.RollingPharaoh {
             // shared prefab material.
             meshRenderer.material.SetTexture("_MainTex", tex);
 
-            return roller.gameObject;
+            return roller;
         }
     }
 }

@@ -28,9 +28,7 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public static OneQA Find(string id)
         {
-            Predicate<OneQA> predict = (OneQA qa) => qa.id == id;
-            OneQA result = Array.Find<OneQA>(Instance.qaList, predict);
-            return result;
+            return Array.Find(Instance.qaList, qa => qa.id == id);
         }
     }
 }

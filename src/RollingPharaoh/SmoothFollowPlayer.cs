@@ -36,8 +36,7 @@ namespace Dalrero.RollingPharaoh
             // The velocity is recomputed from the gap each frame, so the ref value does not carry
             // over between frames.
             var newVelocity = targetPos - transform.position;
-            var targetPoscur = SmoothMove(transform.position, targetPos, ref newVelocity, smoothTime);
-            transform.position = targetPoscur;
+            transform.position = SmoothMove(transform.position, targetPos, ref newVelocity, smoothTime);
         }
 
         public void InitPos()

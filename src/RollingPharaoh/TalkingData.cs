@@ -258,18 +258,15 @@ namespace Dalrero.RollingPharaoh {
         }
 
         public static Dictionary<string, object> CreateDic(string s0, object obj0) {
-            Dictionary<string, object> dictionary = new Dictionary<string, object>() { { s0, obj0 } };
-            return dictionary;
+            return new Dictionary<string, object>() { { s0, obj0 } };
         }
 
         public static Dictionary<string, object> CreateDic(string s0, object obj0, string s1, object obj1) {
-            Dictionary<string, object> dictionary = new Dictionary<string, object>() { { s0, obj0 }, { s1, obj1 } };
-            return dictionary;
+            return new Dictionary<string, object>() { { s0, obj0 }, { s1, obj1 } };
         }
 
         public static Dictionary<string, object> CreateDic(string s0, object obj0, string s1, object obj1, string s2, object obj2) {
-            Dictionary<string, object> dictionary = new Dictionary<string, object>() { { s0, obj0 }, { s1, obj1 }, { s2, obj2 } };
-            return dictionary;
+            return new Dictionary<string, object>() { { s0, obj0 }, { s1, obj1 }, { s2, obj2 } };
         }
 
         /// <summary>
@@ -279,9 +276,8 @@ namespace Dalrero.RollingPharaoh {
         public static Dictionary<string, object> CreateDic(params object[] objs) {
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
             if (objs != null) {
-                int length = objs.Length;
-                int num = length / 2;
-                for (int i = 0; i < num; i++) {
+                int pairCount = objs.Length / 2;
+                for (int i = 0; i < pairCount; i++) {
                     // i + i is the even index of the key; its value sits just after it.
                     var key = objs[i + i];
                     if (key != null) {
