@@ -161,14 +161,14 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public Transform[] CreateAllPharaohs()
         {
-            var num = allPharaohs.Length;
-            var trans = new Transform[num];
-            for (int i = 0; i < num; i++)
+            var count = allPharaohs.Length;
+            var trans = new Transform[count];
+            for (int i = 0; i < count; i++)
             {
                 var info = allPharaohs[i];
-                var obj = info.CreatePharaoh();
-                obj.name = info.name;
-                trans[i] = obj.transform;
+                var model = info.CreatePharaoh();
+                model.name = info.name;
+                trans[i] = model.transform;
             }
             return trans;
         }

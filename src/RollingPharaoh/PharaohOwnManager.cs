@@ -44,9 +44,9 @@ namespace Dalrero.RollingPharaoh {
         }
 
         private static void Save(){
-            string jsonStrng = DataSaver.ToJson(OwnNames);
-            Debug.Log(jsonStrng);
-            PlayerPrefs.SetString(KeyName, jsonStrng);
+            string json = DataSaver.ToJson(OwnNames);
+            Debug.Log(json);
+            PlayerPrefs.SetString(KeyName, json);
             PlayerPrefs.Save();
         }
 

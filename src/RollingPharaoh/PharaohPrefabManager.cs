@@ -63,23 +63,23 @@ namespace Dalrero.RollingPharaoh {
         /// </summary>
         public static T Load<T>(string pharaohName, string resourcesName) where T : UnityEngine.Object
         {
-            T obj = Resources.Load<T>(GetPath(pharaohName, resourcesName));
-            if (obj == null) {
+            T resource = Resources.Load<T>(GetPath(pharaohName, resourcesName));
+            if (resource == null) {
                 //Use default
                 if (pharaohName != DefaultName) {
-                    obj = Resources.Load<T>(GetPath(DefaultName, resourcesName));
+                    resource = Resources.Load<T>(GetPath(DefaultName, resourcesName));
 
-                    if (obj == null) {
+                    if (resource == null) {
                         //Use first path
-                        obj = Resources.Load<T>(GetPath(DefaultName, resourcesName + ColorManager.CurColorIndex));
+                        resource = Resources.Load<T>(GetPath(DefaultName, resourcesName + ColorManager.CurColorIndex));
                     }
                 } else {
                     //Use first path
-                    obj = Resources.Load<T>(GetPath(DefaultName, resourcesName + ColorManager.CurColorIndex));
+                    resource = Resources.Load<T>(GetPath(DefaultName, resourcesName + ColorManager.CurColorIndex));
                 }
             }
 
-            return obj;
+            return resource;
         }
 
         public static void RefreshPharaohTexture()

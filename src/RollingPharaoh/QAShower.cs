@@ -28,7 +28,7 @@ namespace  Dalrero.RollingPharaoh
                 questionText.text = qa.question;
                 var answers = qa.answer;
                 var count = answers.Length;
-                var tcount = answerToggles.Length;
+                var toggleCount = answerToggles.Length;
                 for (int i = 0; i < count; i++)
                 {
                     var toggle = answerToggles[i];
@@ -42,7 +42,7 @@ namespace  Dalrero.RollingPharaoh
                     Text answerText = answerToggles[i].GetComponentInChildren<Text>();
                     answerText.text = answers[i];
                 }
-                for (int i = count; i < tcount; i++)
+                for (int i = count; i < toggleCount; i++)
                 {
                     var toggle = answerToggles[i];
                     toggle.gameObject.SetActive(false);

@@ -49,12 +49,12 @@ namespace Dalrero.RollingPharaoh
 
 		static Transform DoScale(Ease ease)
 		{
-			GameObject obj = new GameObject (ease.ToString ());
-			obj.transform.localScale = Vector3.zero;
+			GameObject sample = new GameObject (ease.ToString ());
+			sample.transform.localScale = Vector3.zero;
 			// Each test tween waits one second, then runs for three, inside the five seconds
 			// sampled below.
-			obj.transform.DOScale (1, 3).SetEase (ease).SetDelay (1);
-			return obj.transform;
+			sample.transform.DOScale (1, 3).SetEase (ease).SetDelay (1);
+			return sample.transform;
 		}
 
 		static IEnumerator DrawEaseCurve(Ease ease)

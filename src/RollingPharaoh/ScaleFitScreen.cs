@@ -8,12 +8,12 @@ namespace Dalrero.RollingPharaoh
     /// </summary>
     public class ScaleFitScreen : MonoBehaviour
     {
-        Vector3 regionScale;
+        Vector3 originalScale;
         [SerializeField]
         float minRate = 1.5999999f;
         void Awake()
         {
-            regionScale = transform.localScale;
+            originalScale = transform.localScale;
             transform.localScale = GetTargetScale();
         }
 
@@ -28,7 +28,7 @@ namespace Dalrero.RollingPharaoh
             // starting scale. Runs every frame so rotation or resizing is followed.
             var rate = (float)Screen.width / Screen.height;
             rate = Mathf.Max(minRate, rate);
-            return new Vector3(regionScale.y * rate, regionScale.y, regionScale.z);
+            return new Vector3(originalScale.y * rate, originalScale.y, originalScale.z);
         }
     }
 }

@@ -20,14 +20,14 @@ namespace Dalrero.RollingPharaoh
 
         void Update()
         {
-            var prActive = PlayerController.Active;
-            if (prActive == null)
+            var active = PlayerController.Active;
+            if (active == null)
             {
                 // Disables itself when there is no player; it needs re-enabling to follow again.
                 enabled = false;
                 return;
             }
-            targetTran = prActive.transform;
+            targetTran = active.transform;
             var playerPos = targetTran.position;
             if (freezeY)
                 playerPos = new Vector3(playerPos.x, targetTranY, playerPos.z);
@@ -62,11 +62,11 @@ namespace Dalrero.RollingPharaoh
         /// <returns>新的当前坐标</returns>
         public static Vector3 SmoothMove(Vector3 current, Vector3 targetPos, ref Vector3 currentVelocity, float smoothTime)
         {
-            // Despite its name, sqrDistance is the plain length of gap divided by smoothTime;
-            // smoothTime must not be zero.
+            // speed is the length of the gap divided by smoothTime; smoothTime must not be
+            // zero.
             Vector3 newVelocity = (targetPos - current) / smoothTime;
-            var sqrDistance = newVelocity.magnitude;
-            if (sqrDistance <= 0)
+            var speed = newVelocity.magnitude;
+            if (speed <= 0)
             {
                 currentVelocity = currentVelocity * (1 - Mathf.Clamp(1 / smoothTime, 0, 1));
             }

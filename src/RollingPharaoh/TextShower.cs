@@ -109,9 +109,9 @@ namespace Dalrero.RollingPharaoh
 		/// A string equal to the last one asked for does nothing, so the pop and OnUpdateText only
 		/// run on a real change.
 		/// </summary>
-		void UpdateText(object obj)
+		void UpdateText(object value)
 		{
-			string targetStr = GetTargetStr (obj);
+			string targetStr = GetTargetStr (value);
 			if ((targetText ?? text.text) != targetStr) {
 				targetText = targetStr;
 				// Formatted labels are set at once; only plain ones get the pop effect.
@@ -125,12 +125,12 @@ namespace Dalrero.RollingPharaoh
 		}
 			
 
-		string GetTargetStr(object obj)
+		string GetTargetStr(object value)
 		{
 			if (useFormat) {
-				return string.Format (format, obj);
+				return string.Format (format, value);
 			} else {
-				return obj.ToString ();
+				return value.ToString ();
 			}
 		}
 
