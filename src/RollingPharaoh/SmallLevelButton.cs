@@ -16,7 +16,7 @@ namespace Dalrero.RollingPharaoh
         /// <summary>
         /// Global level from the current stage, five per stage: stage 3, small level 2 gives 12.
         /// </summary>
-        public int ThisButtonLevel => (StageManager.CurStage - 1) * 5 + smallLevel;
+        public int ThisButtonLevel => (StageManager.CurStage - 1) * StageManager.LevelsPerStage + smallLevel;
 
         public void OpenLevel()
         {

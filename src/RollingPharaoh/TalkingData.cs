@@ -33,7 +33,7 @@ namespace Dalrero.RollingPharaoh {
         /// </summary>
         public static void Login() {
             if (account == null) {
-                TalkingDataGA.OnStart(AppID, "10053");
+                TalkingDataGA.OnStart(AppID, SDKConfig.ChannelID);
                 // The device identifier doubles as the account id here and as the Unity Analytics
                 // user id below, so the services can be matched per device.
                 account = TDGAAccount.SetAccount(SystemInfo.deviceUniqueIdentifier);

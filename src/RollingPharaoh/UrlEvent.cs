@@ -6,7 +6,7 @@ namespace Dalrero.RollingPharaoh {
 	/// </summary>
 	public class UrlEvent : MonoBehaviour {
 		public void OpenURL() {
-			Application.OpenURL("https://www.taptap.com/app/48466/review");
+			Application.OpenURL(SDKConfig.SharedURL);
 		}
 	}
 }
