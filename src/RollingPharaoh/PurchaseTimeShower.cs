@@ -23,10 +23,10 @@ namespace Dalrero.RollingPharaoh
         void OnEnable()
         {
             // Only limited buttons show a count; with a max of 5 and 2 bought the label shows 3.
-            var leftTime = purchaseButton.MaxPurchaseTime;
-            if (leftTime > 0)
+            var maxTime = purchaseButton.MaxPurchaseTime;
+            if (maxTime > 0)
             {
-                UpdateText(leftTime - purchaseButton.PurchaseTime);
+                UpdateText(maxTime - purchaseButton.PurchaseTime);
             }
         }
 
