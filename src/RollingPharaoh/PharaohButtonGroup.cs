@@ -33,8 +33,7 @@ namespace Dalrero.RollingPharaoh
         {
             get
             {
-                var index = System.Array.FindIndex(allPharaohs, info => PharaohOwnManager.IsUsing(info.name));
-                return index;
+                return Array.FindIndex(allPharaohs, info => PharaohOwnManager.IsUsing(info.name));
             }
             set
             {
@@ -162,14 +161,14 @@ namespace Dalrero.RollingPharaoh
         /// </summary>
         public Transform[] CreateAllPharaohs()
         {
-            var num = allPharaohs.Length;
-            var trans = new Transform[num];
-            for (int i = 0; i < num; i++)
+            var count = allPharaohs.Length;
+            var trans = new Transform[count];
+            for (int i = 0; i < count; i++)
             {
                 var info = allPharaohs[i];
-                var obj = info.CreatePharaoh();
-                obj.name = info.name;
-                trans[i] = obj.transform;
+                var model = info.CreatePharaoh();
+                model.name = info.name;
+                trans[i] = model.transform;
             }
             return trans;
         }
