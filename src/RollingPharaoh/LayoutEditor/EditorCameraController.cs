@@ -121,9 +121,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
 
             float zFactor = pos.y / yFactor;
 
-            Vector3 lookpoint = pos + forward * zFactor;
-
-            return lookpoint;
+            return pos + forward * zFactor;
         }
     }
 }

@@ -77,8 +77,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                 // Change in distance between the two fingers since last frame, in pixels; positive
                 // when spreading.
                 var lastPos = (touch1.position - touch1.deltaPosition) - (touch0.position - touch0.deltaPosition);
-                float delta = (touch1.position - touch0.position).magnitude - lastPos.magnitude;
-                return delta;
+                return (touch1.position - touch0.position).magnitude - lastPos.magnitude;
             }
         }
 
@@ -87,8 +86,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             get
             {
                 var vec = GetRaycastPosition();
-                Coordinate coor = new Coordinate(vec);
-                return coor;
+                return new Coordinate(vec);
             }
         }
 
@@ -116,8 +114,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             var camTransform = cam.transform;
             var pos = camTransform.position;
             float deltaY = pos.y / n;
-            Vector3 vt = pos + rayDirection * deltaY;
-            return vt;
+            return pos + rayDirection * deltaY;
         }
 
         private static Vector3 GetRaycastPosition(int touchIndex = 0)
