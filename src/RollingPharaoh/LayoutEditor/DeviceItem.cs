@@ -233,7 +233,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
 
                 if (!coor.NeighbourWith(CurCoor))
                 {
-                    coor = CurCoor + new Coordinate(0, -1);
+                    coor = CurCoor + Coordinate.down;
                 }
                 targetsInfo.Add(new TargetInfo(coor));
                 // Faces the item away from the target coordinate.
