@@ -419,13 +419,13 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                                 // status; each target adds two characters: 0→"FF", 1→"TF", 2→"FT".
                                 if (!targetsInfo.TrueForAll(item => { return item.status == 0; }))
                                 {
-                                    var battleInfos = targetsInfo.Select(item =>
+                                    var statusInfos = targetsInfo.Select(item =>
                                     {
                                         return item.status == 0 ? "FF" :
                                             (item.status == 1 ? "TF" : "FT");
                                     });
-                                    var battleStrings = battleInfos.ToArray();
-                                    device.info = string.Concat(battleStrings);
+                                    var statusStrings = statusInfos.ToArray();
+                                    device.info = string.Concat(statusStrings);
                                 }
                             }
                         }
@@ -517,12 +517,12 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                             if (!string.IsNullOrEmpty(deviceInfo.info))
                             {
                                 var strArray = SplitString(deviceInfo.info, 2);
-                                var tiArray = strArray.Select(statusStr =>
+                                var statuses = strArray.Select(statusStr =>
                                 {
                                     return statusStr == "TF" ? 1 : (statusStr == "FT" ? 2 : 0);
                                 });
                                 int index = 0;
-                                foreach (var i in tiArray)
+                                foreach (var i in statuses)
                                 {
                                     // One tap creates the link and each extra tap raises the
                                     // status, so status i takes i+1 calls. Example: "TF" → 2 calls

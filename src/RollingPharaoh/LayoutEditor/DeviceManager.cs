@@ -169,9 +169,9 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                 return false;
             }
 
-            var landDevices = Find(LandCoor);
+            var landDevice = Find(LandCoor);
             // The start cell must hold a Normal or Fall tile.
-            if (landDevices == null || (landDevices.CurType != DeviceType.Normal && landDevices.CurType != DeviceType.Fall))
+            if (landDevice == null || (landDevice.CurType != DeviceType.Normal && landDevice.CurType != DeviceType.Fall))
             {
                 MessageManager.ShowMessage("没有设置法老空降点！", 3);
                 return false;

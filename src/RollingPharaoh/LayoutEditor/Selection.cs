@@ -84,7 +84,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         {
             if (!IsPause)
             {
-                var lastcoor = EditorInput.raycastCoordinate;
+                var coor = EditorInput.raycastCoordinate;
 
                 #region Touch
                 // Down, up and hold are checked in this order, so a press and release in one frame
@@ -92,16 +92,16 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                 if (!isDown && EditorInput.IsTouchDown)
                 {
                     isDown = true;
-                    CurModeAction.OnTouchDown(lastcoor);
+                    CurModeAction.OnTouchDown(coor);
                 }
                 if (isDown && EditorInput.IsTouchUp)
                 {
                     isDown = false;
-                    CurModeAction.OnTouchUp(lastcoor);
+                    CurModeAction.OnTouchUp(coor);
                 }
                 if (isDown)
                 {
-                    CurModeAction.OnTouch(lastcoor);
+                    CurModeAction.OnTouch(coor);
                 }
                 #endregion
             }

@@ -57,8 +57,8 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         {
             // A missing prefab for a status makes Resources.Load return null, and Instantiate then
             // fails.
-            var child = GetTagPrefab(TargetTagName + status);
-            return UnityEngine.Object.Instantiate<TargetTagsObject>(child, tagsRoot);
+            var prefab = GetTagPrefab(TargetTagName + status);
+            return UnityEngine.Object.Instantiate<TargetTagsObject>(prefab, tagsRoot);
         }
         #endregion
 
