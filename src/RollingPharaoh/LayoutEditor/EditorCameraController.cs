@@ -119,9 +119,9 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             // Assumes the camera looks downward; a zero y component divides by zero.
             float yFactor = -forward.y;
 
-            float zFactor = pos.y / yFactor;
+            float distance = pos.y / yFactor;
 
-            return pos + forward * zFactor;
+            return pos + forward * distance;
         }
     }
 }

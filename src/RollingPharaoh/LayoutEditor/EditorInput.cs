@@ -110,11 +110,11 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             var cam = Camera.main;
             var ray = cam.ScreenPointToRay(touchPos);
             var rayDirection = ray.direction.normalized;
-            float n = -rayDirection.y;
+            float downSlope = -rayDirection.y;
             var camTransform = cam.transform;
             var pos = camTransform.position;
-            float deltaY = pos.y / n;
-            return pos + rayDirection * deltaY;
+            float distance = pos.y / downSlope;
+            return pos + rayDirection * distance;
         }
 
         private static Vector3 GetRaycastPosition(int touchIndex = 0)
