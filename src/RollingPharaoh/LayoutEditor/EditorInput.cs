@@ -77,8 +77,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                 // Change in distance between the two fingers since last frame, in pixels; positive
                 // when spreading.
                 var lastPos = (touch1.position - touch1.deltaPosition) - (touch0.position - touch0.deltaPosition);
-                float delta = (touch1.position - touch0.position).magnitude - lastPos.magnitude;
-                return delta;
+                return (touch1.position - touch0.position).magnitude - lastPos.magnitude;
             }
         }
 
@@ -87,8 +86,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             get
             {
                 var vec = GetRaycastPosition();
-                Coordinate coor = new Coordinate(vec);
-                return coor;
+                return new Coordinate(vec);
             }
         }
 
@@ -112,12 +110,11 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             var cam = Camera.main;
             var ray = cam.ScreenPointToRay(touchPos);
             var rayDirection = ray.direction.normalized;
-            float n = -rayDirection.y;
+            float downSlope = -rayDirection.y;
             var camTransform = cam.transform;
             var pos = camTransform.position;
-            float deltaY = pos.y / n;
-            Vector3 vt = pos + rayDirection * deltaY;
-            return vt;
+            float distance = pos.y / downSlope;
+            return pos + rayDirection * distance;
         }
 
         private static Vector3 GetRaycastPosition(int touchIndex = 0)
