@@ -244,10 +244,10 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
 
             var target = DeviceManager.Instance.Find(coor);
 
-            int maxLenth = GetMaxTargetLenght(CurType);
+            int maxLength = GetMaxTargetLength(CurType);
             // Types with no target capacity drop any stale list, leaving it null rather than
             // empty.
-            if (maxLenth <= 0)
+            if (maxLength <= 0)
             {
                 if (targetsInfo != null)
                 {
@@ -319,7 +319,7 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         /// Maximum links per type; 0 means the type takes no targets. 1000 works as "effectively
         /// unlimited".
         /// </summary>
-        public static int GetMaxTargetLenght(DeviceType type)
+        public static int GetMaxTargetLength(DeviceType type)
         {
             int result = 0;
 
@@ -354,8 +354,8 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         {
             if (targetsInfo != null)
             {
-                int lenght = targetsInfo.Count;
-                for (int i = lenght - 1; i >= 0; i--)
+                int length = targetsInfo.Count;
+                for (int i = length - 1; i >= 0; i--)
                 {
                     var ti = targetsInfo[i];
                     // Translation targets are coordinate-only with no item, so the null-item check
@@ -375,13 +375,13 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
         {
             if (targetsInfo != null)
             {
-                int max = DeviceItem.GetMaxTargetLenght(selfType);
-                int lenght = targetsInfo.Count;
+                int max = DeviceItem.GetMaxTargetLength(selfType);
+                int length = targetsInfo.Count;
                 // Removes from the front, so the most recently added targets survive. Example:
                 // Split with 3 targets drops the first one.
-                if (lenght >= max)
+                if (length >= max)
                 {
-                    int count = lenght - max;
+                    int count = length - max;
                     for (int i = 0; i < count; i++)
                     {
                         targetsInfo.RemoveAt(0);
@@ -403,8 +403,8 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             {
                 if (targetsInfo != null)
                 {
-                    int lenghtTargets = targetsInfo.Count;
-                    if (lenghtTargets > 0)
+                    int targetCount = targetsInfo.Count;
+                    if (targetCount > 0)
                     {
                         // A device whose targets fail the check is still saved, but without
                         // targets or info.
@@ -450,12 +450,12 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
             }
             RemoveTooMuchTargets(selfType, targetsInfo);
 
-            int lenghtTargets = targetsInfo != null ? targetsInfo.Count : 0;
+            int targetCount = targetsInfo != null ? targetsInfo.Count : 0;
 
             if (selfType == DeviceType.SingleTrigger || selfType == DeviceType.StandTrigger)
             {
                 // A trigger with no targets shows a warning but still passes.
-                if (lenghtTargets == 0)
+                if (targetCount == 0)
                 {
                     MessageManager.ShowMessage("按钮机关没有设置目标！", 3);
                 }
@@ -470,17 +470,17 @@ namespace Dalrero.RollingPharaoh.LayoutEditor
                     }
                 }
             }
-            if (selfType == DeviceType.Split && lenghtTargets != 2)
+            if (selfType == DeviceType.Split && targetCount != 2)
             {
                 MessageManager.ShowMessage("分裂机关必须设置且只能设置2个目标!", 3);
                 return false;
             }
-            if (selfType == DeviceType.Transfer && lenghtTargets != 1)
+            if (selfType == DeviceType.Transfer && targetCount != 1)
             {
                 MessageManager.ShowMessage("传送机关必须设置且只能设置1个目标!", 3);
                 return false;
             }
-            if (selfType == DeviceType.Translation && lenghtTargets != 1)
+            if (selfType == DeviceType.Translation && targetCount != 1)
             {
                 MessageManager.ShowMessage("平移机关必须设置且只能设置1个目标!", 3);
                 return false;
