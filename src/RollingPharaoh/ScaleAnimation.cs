@@ -96,7 +96,7 @@ namespace Dalrero.RollingPharaoh
 			int y = y0;
 			float dx = (float)x1 - x0;
 			while (x >= x0 && x <= x1) {
-				float weight = dx == 0? 1 : (float)(x - x0) / dx;
+				float weight = dx == 0? 1 : (x - x0) / dx;
 				int yy = (int)(weight * (y1 - y0)) + y0;
 				yy = Mathf.Clamp (yy, 0, Height - 1);
 				if (yy >= y) {
