@@ -14,7 +14,7 @@ namespace Dalrero.RollingPharaoh
             {
                 // Integer ceiling of curLevel/5, giving the 1-based stage: levels 1-5 give 1,
                 // level 6 gives 2.
-                return (curLevel + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage;
+                return StageManager.LevelToStage(curLevel);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Dalrero.RollingPharaoh
         {
             // Gives the stage as a Roman numeral and the level within the stage: level 7 gives
             // stage II and level 2, "II-2".
-            return string.Format(format, MyMathf.ToRomanNumerals((curLevel + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage), ((curLevel - 1) % StageManager.LevelsPerStage) + 1);
+            return string.Format(format, MyMathf.ToRomanNumerals(StageManager.LevelToStage(curLevel)), ((curLevel - 1) % StageManager.LevelsPerStage) + 1);
         }
     }
 }

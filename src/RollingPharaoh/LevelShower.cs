@@ -17,7 +17,7 @@ namespace Dalrero.RollingPharaoh
         {
             int level = ClassicalModeOrder.CurLevel;
 
-            GetComponent<Text>().text = string.Format(format, MyMathf.ToRomanNumerals((level + StageManager.LevelsPerStage - 1) / StageManager.LevelsPerStage), ((level -1) % StageManager.LevelsPerStage) + 1);
+            GetComponent<Text>().text = string.Format(format, MyMathf.ToRomanNumerals(StageManager.LevelToStage(level)), ((level -1) % StageManager.LevelsPerStage) + 1);
         }
     }
 }
